@@ -1,0 +1,46 @@
+/*
+ * One-time mission 8 ambush. It works like the mission 6 trigger, but each enemy uses a random
+ * prefab from prefabTarg and a spawnPointsMis8 slot. Any object whose root is tagged Vehicle can
+ * set it off, not only the player's.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Mis8Trig : MonoBehaviour
+{
+	[System.Serializable]
+	public class PointSettnigs
+	{
+		public float reactDistance;
+		public int idPoint;
+	}
+
+	public List<PointSettnigs> enemies;
+
+	public GameObject[] prefabTarg;
+
+	public bool destr;
+
+	private void OnTriggerEnter(Collider other)
+	{
+		if (other.CompareTag("GG") || other.transform.root.CompareTag("Vehicle"))
+		{
+			if (destr)
+			{
+				MyTPS.PlayerManager.inst.DestroingObjects(false);
+				MyTPS.CreateAI.inst.CreateObjects(false);
+			}
+			GameObject gameObject;
+			foreach (PointSettnigs enemy in enemies)
+			{
+				// The integer Random.Range excludes its upper bound, so any prefab can be picked.
+				// prefabTarg must have at least one element.
+				gameObject = Instantiate(prefabTarg[Random.Range(0, prefabTarg.Length)], MyTPS.Progress.inst.spawnPointsMis8[enemy.idPoint].position, MyTPS.Progress.inst.spawnPointsMis8[enemy.idPoint].rotation, base.transform.parent);
+				gameObject.GetComponent<MyTPS.AIManager>().reactionDistance = enemy.reactDistance;
+				gameObject.GetComponent<MyTPS.AIManager>().InitMission(false, null);
+				MyTPS.Minimap.inst.AddObject(gameObject.transform, 0);
+			}
+			Destroy(base.gameObject);
+		}
+	}
+}

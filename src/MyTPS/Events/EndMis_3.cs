@@ -1,0 +1,18 @@
+/*
+ * Sets missionStop in Progress and deactivates map point 3 when the dialogue ends.
+ */
+using UnityEngine;
+using MyTPS;
+
+namespace MyTPS.Events
+{
+    [CreateAssetMenu(menuName = "Mission/DialogeEvents/EndMis_3")]
+    public class EndMis_3 : EventSystem
+    {
+        public override void Something()
+        {
+            Progress.inst.missionStop = true;
+            GameManager.instance.points[3].SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+/*
+ * Sets missionStop in Progress and turns off the guide arrow when the dialogue ends.
+ */
+using UnityEngine;
+using MyTPS;
+
+namespace MyTPS.Events
+{
+    [CreateAssetMenu(menuName = "Mission/DialogeEvents/EndMis_5")]
+    public class EndMis_5 : EventSystem
+    {
+        public override void Something()
+        {
+            Progress.inst.missionStop = true;
+            NavigationArrow.inst.RotateOnOff(null, false);
+        }
+    }
+}

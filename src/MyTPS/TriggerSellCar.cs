@@ -1,0 +1,28 @@
+/*
+ * When the vehicle the player is driving enters, it asks TheftTimer to sell it: at the car price
+ * if its root has CarComponents, at the lower price if BikeComponents.
+ */
+using UnityEngine;
+
+namespace MyTPS
+{
+	public class TriggerSellCar : MonoBehaviour
+	{
+		public TheftTimer tt;
+
+		private void OnTriggerEnter(Collider other)
+		{
+			if (other.transform.root.CompareTag("Vehicle") && (bool)other.transform.root.GetComponent<AIVehicle>() && other.transform.root.GetComponent<AIVehicle>().vehicleStatus == VehicleStatus.Player)
+			{
+				if ((bool)other.transform.root.GetComponent<CarComponents>())
+				{
+					tt.SellCar(true, other.transform.root.gameObject);
+				}
+				if ((bool)other.transform.root.GetComponent<BikeComponents>())
+				{
+					tt.SellCar(false, other.transform.root.gameObject);
+				}
+			}
+		}
+	}
+}
