@@ -59,7 +59,7 @@ namespace MyTPS{
             }
 
             //Refuse Button
-            if(RepeatMissionManager.inst.currentMission==RepeatMissionManager.Missions.None){
+            if(RepeatMissionManager.inst.currentMission==RepeatMissions.None){
                 refuseButton.SetActive(false);
             }else{
                 refuseButton.SetActive(RepeatMissionManager.inst.missionOn);

@@ -227,7 +227,7 @@ namespace MyTPS
                 // Armor fills at most an eighth of the image, for example full armor gives 0.125.
                 armorBar.fillAmount = ((float)player.curArmor / (float)player.maxArmor) * 0.125f;
             }
-            if (player.curWeapon.w_actual.weaponType != WeaponType.Melee)
+            if (player.curWeapon.w_actual.weaponType != WeaponType.melee)
             {
                 ammoText.text = player.curWeapon.curAmmo.ToString() + "/" + player.curWeapon.curCarrying.ToString();
             }
@@ -384,7 +384,7 @@ namespace MyTPS
         /// Only one message shows at a time; a new one is dropped unless stop is true, in which
         /// case the current one slides up and the new one follows.
         /// </summary>
-        public void TextMessage(float time, string text, bool stop)
+        public void TextMessage(float time, string text, bool stop = true)
         {
             if (!mes)
             {

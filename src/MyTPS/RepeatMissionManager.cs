@@ -289,7 +289,7 @@ namespace MyTPS
             
             // Hands the reward, the mission set by StartMission and playerPos to the player
             // manager to finish the mission.
-            PlayerManager.inst.MissionSuccess(money, currentMission, playerPos);
+            PlayerManager.inst.MissionSuccess(money, currentMission, playerPos, true);
         }
 
         void Update()

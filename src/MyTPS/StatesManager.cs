@@ -621,7 +621,7 @@ namespace MyTPS {
                 //далее вычисляем направление выстрела ве - p
                 Vector3 dir = ve - p;
                 bool didHit = false;
-                RaycastHit hit = Ballistics.RaycastShoot(p, dir, c.w_actual.range, out didHit, ignoreLayers);//out are called here
+                RaycastHit hit = Ballistics.RaycastShoot(p, dir, c.w_actual.range, ref didHit, ignoreLayers);
                 if (didHit) {
                     HandleDamage(hit, c, dir);//Функция, нанесения урона, создание спец-эффектов
                 }

@@ -14,7 +14,7 @@ namespace MyTPS.Events
         {
             PlayerManager.inst.player.EquipRuntimeWeapon(0);
             FindObjectOfType<AnimationWeapon>().ReInit();
-            PlayerManager.inst.Init();
+            PlayerManager.inst.Init(false);
         }
     }
 }

@@ -1,0 +1,4 @@
+namespace MyTPS
+{
+    public enum AIStates { walk, walkAway, stay, shoot, fight, onFire }
+}

@@ -1,0 +1,4 @@
+namespace MyTPS
+{
+    public enum CharState { normal, car, death }
+}

@@ -1,0 +1,4 @@
+namespace MyTPS
+{
+    public enum Items { ammo, armor, health, star, money, save }
+}

@@ -1,0 +1,4 @@
+namespace MyTPS
+{
+    public enum PoolObjs { humans, vehicles, polices, swats, soldiers, polVeh, swatVeh, soldVeh }
+}

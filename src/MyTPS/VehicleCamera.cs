@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace MyTPS
+{
+    /// <summary>
+    /// Vehicle camera rig: while enabled it stands on the driven vehicle and turns with its yaw;
+    /// the camera itself is its child, set back behind.
+    /// </summary>
+    public class VehicleCamera : MonoBehaviour
+    {
+        public Transform target;
+
+        void Update()
+        {
+            if (target == null)
+            {
+                return;
+            }
+            transform.position = target.position;
+            transform.rotation = Quaternion.Euler(0f, target.eulerAngles.y, 0f);
+        }
+    }
+}
