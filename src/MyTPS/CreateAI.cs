@@ -66,7 +66,7 @@ namespace MyTPS
             if (on)
                 return;
             PoolerForAI p = PoolerForAI.instance;
-            // People first: returning a car takes it off with its seats.
+            // People first, so each leaves its seat before its car goes back.
             for (PoolObjs kind = PoolObjs.humans; kind <= PoolObjs.soldVeh; kind++)
                 if (kind != PoolObjs.vehicles)
                     Clear(p, kind);
@@ -96,7 +96,7 @@ namespace MyTPS
                 return;
             Vector3 dir;
             t.position = SpawnPoint(out dir);
-            t.rotation = Quaternion.LookRotation(ring[Random.Range(0, ring.Length)]);
+            t.rotation = Quaternion.LookRotation(-dir);
         }
 
         public void ChangeVehicleTransform(Transform t)
