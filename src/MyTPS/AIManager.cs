@@ -230,14 +230,15 @@ namespace MyTPS
         }
 
         /// <summary>
-        /// Stops the NPC; a kill by the player raises the wanted level.
+        /// Stops the NPC; a kill by the player raises the wanted level unless a mission holds
+        /// it (PoliceManager.canStars).
         /// </summary>
         public void AIDeath(bool fromGG)
         {
             Listen(false);
             target = null;
             ChangeAIState(aiState);
-            if (fromGG)
+            if (fromGG && PoliceManager.inst.canStars)
                 PoliceManager.inst.PlusStar(1);
         }
 

@@ -125,6 +125,9 @@ namespace MyTPS
             BikeComponents bc = GetComponent<BikeComponents>();
             if (bc != null)
                 Kill(bc.sitPoint, fromGG);
+            // A wreck that no DestroyGameObject clears (not traffic) is removed, as the tank's is.
+            if (GetComponent<DestroyGameObject>() == null)
+                Destroy(gameObject);
         }
 
         static void Kill(Transform seat, bool fromGG)

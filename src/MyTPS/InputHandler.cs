@@ -16,7 +16,7 @@ namespace MyTPS
 
         // Stamina a second of sprinting takes from the sprint slider.
         const float SprintCost = 0.2f;
-        // Aim distance when no weapon is held.
+        // How far the camera's aim ray reaches.
         const float AimRange = 100f;
 
         StatesManager states;
@@ -122,19 +122,18 @@ namespace MyTPS
         }
 
         /// <summary>
-        /// Where the camera's forward ray meets a collider within the weapon's range, else the
-        /// point at that range.
+        /// Where the camera's forward ray meets a collider, else a point far along it: only the
+        /// direction matters, the weapon's own range is applied from the aim pivot.
         /// </summary>
         Vector3 AimPoint()
         {
             Transform cam = GameManager.instance.playerCamera.mainCamera.transform;
-            float range = states.curWeapon.w_actual != null ? states.curWeapon.w_actual.range : AimRange;
             RaycastHit hit;
-            if (Physics.Raycast(cam.position, cam.forward, out hit, range, states.ignoreLayers, QueryTriggerInteraction.Ignore))
+            if (Physics.Raycast(cam.position, cam.forward, out hit, AimRange, states.ignoreLayers, QueryTriggerInteraction.Ignore))
             {
                 return hit.point;
             }
-            return cam.position + cam.forward * range;
+            return cam.position + cam.forward * AimRange;
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace MyTPS
     {
         public static PoliceManager inst;
         public int stars;
-        public bool canStars = true; // false while a mission must not raise the wanted level
+        public bool canStars = true; // false while a mission holds the stars a kill would bring
         public int curPolice; // police, SWAT and soldiers on the street or in their cars
         public int curPoliceCars;
         public float quietTime = 30f; // seconds without a new crime before one star drops
@@ -34,8 +34,6 @@ namespace MyTPS
 
         public void PlusStar(int n)
         {
-            if (!canStars)
-                return;
             stars += n;
             if (stars > 5)
                 stars = 5;

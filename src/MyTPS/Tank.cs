@@ -60,6 +60,7 @@ namespace MyTPS
 
 		void Start()
 		{
+			mHealth = health;
 			// we take the current euler of the turret, and store it at start
 			if (Turret != null)
 				turrentEulerAngle = Turret.transform.localEulerAngles;

@@ -1,7 +1,6 @@
 /*
  * Routes incoming damage to the vehicle script on this object. An AIVehicle takes it together with
- * the shooter details. Otherwise a helicopter and a parent ATM each take the bare amount, and both
- * do if both are present.
+ * the shooter details. Otherwise a helicopter, a tank and a parent ATM each take the bare amount.
  */
 using UnityEngine;
 
@@ -11,11 +10,13 @@ public class VehicleHit : MonoBehaviour {
     private ATM atm;
 
     private HelicopterController hc;
+    private Tank tank;
     private AIVehicle v;
 
     void Start()
     {
         hc = GetComponent<HelicopterController>();
+        tank = GetComponent<Tank>();
         v = GetComponent<AIVehicle>();
         atm = GetComponentInParent<ATM>();
     }
@@ -31,6 +32,10 @@ public class VehicleHit : MonoBehaviour {
             if (hc != null)
             {
                 hc.HitVehicle(damage);
+            }
+            if (tank != null)
+            {
+                tank.HitVehicle(damage);
             }
             if (atm != null)
             {
