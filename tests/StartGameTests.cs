@@ -1,36 +1,23 @@
-using System;
 using System.IO;
-using Host;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
-
-// The game keeps static singletons (GameManager.instance, PlayerManager.inst, ...): one test at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+using static Play;
 
 /// <summary>Job 1: starting the game loads the save into the HUD at save point 0 and plays the intro once.</summary>
 public class StartGameTests
 {
-    static GameObject Go(string name)
-    {
-        return Object.FindByName(name);
-    }
-
     [Fact]
     public void StartLoadsTheSaveAtSavePointZeroAfterTheIntro()
     {
-        Engine.Reset();
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
-        PlayerPrefs.SetInt("money", 2500);
-        PlayerPrefs.SetInt("health", 60);
-        PlayerPrefs.SetInt("armor", 20);
-        PlayerPrefs.SetInt("Weap11", 1);
-        PlayerPrefs.SetInt("Ammo11", 45);
-        Scenes.Register();
-        SceneManager.LoadScene("Game");
-        Engine.Run(1);
+        Play.Start(seconds: 1, prefs: () =>
+        {
+            PlayerPrefs.SetInt("money", 2500);
+            PlayerPrefs.SetInt("health", 60);
+            PlayerPrefs.SetInt("armor", 20);
+            PlayerPrefs.SetInt("Weap11", 1);
+            PlayerPrefs.SetInt("Ammo11", 45);
+        });
         Assert.False(Go("HUD").activeSelf);
         Engine.Run(7);
 
