@@ -124,8 +124,12 @@ namespace Host
                     }
                 case "axis":
                     Need(a, 3);
-                    CnInputManager.SetAxis(a[1], (float)Convert(a[2], typeof(float)));
-                    return "axis " + a[1] + " = " + a[2];
+                    {
+                        // The name may hold a space ("Mouse X"): all words but the value.
+                        string axis = string.Join(" ", a.Skip(1).Take(a.Length - 2));
+                        CnInputManager.SetAxis(axis, (float)Convert(a[a.Length - 1], typeof(float)));
+                        return "axis " + axis + " = " + a[a.Length - 1];
+                    }
                 case "press":
                     Need(a, 2);
                     CnInputManager.Press(a[1]);

@@ -58,7 +58,7 @@ namespace Host
             Transform arrow = Go("NavArrow", cam.transform, Up * 2.5f).Hidden().transform;
             VehicleCamera vcam = Go("VehicleCameraRig", null, default, typeof(VehicleCamera)).GetComponent<VehicleCamera>();
             vcam.enabled = false;
-            Go("VehicleCam", vcam.transform, new Vector3(0, 3, -8), typeof(Camera));
+            Go("VehicleCam", vcam.transform, new Vector3(0, 3, -8), typeof(Camera)).GetComponent<Camera>().enabled = false;
             Animator cinema = Go("Cinema", null, new Vector3(0, 20, 0), typeof(Animator), typeof(Camera)).Hidden().GetComponent<Animator>();
             Hud(blood);
             Managers(cam, vcam, city, culling, arrow, cinema);
@@ -186,7 +186,7 @@ namespace Host
             GameObject g = Go(name, null, pos).Tag("Vehicle", VehicleLayer);
             g.prefab = pos == default;
             g.Add<Rigidbody>();
-            g.Box(bike ? new Vector3(0.8f, 1.2f, 2) : new Vector3(2, 1.5f, 4.5f), Up * (bike ? 0.6f : 0.75f), true);
+            g.Box(bike ? new Vector3(0.8f, 1.2f, 2) : new Vector3(2, 1.6f, 4.5f), Up * (bike ? 0.6f : 0.8f), true);
             g.Add<AIVehicle>();
             if (bike)
             {
@@ -419,7 +419,7 @@ namespace Host
             rangeCar = Vehicle("RangeCar", default, false, false, typeof(Mis1DestrVeh));
             moneyDrop = Pickup("MoneyDrop", default, Items.money, 50);
             moneyDrop.GetComponent<Item>().destroy = true;
-            citizen = Npc("Citizen", 0, false);
+            citizen = Npc("Citizen", 0, true);
 
             EndDialoge_2 cp1 = Ev<EndDialoge_2>(), cp2 = Ev<EndDialoge_2>();
             cp1.mis = RepeatMissions.CarPoints_1;
@@ -445,6 +445,8 @@ namespace Host
                 m.inCar = pts[i].inCar;
                 m.outCar = i != 2;
                 m.inHeli = pts[i].heli;
+                // Mission 7 ends here right after the cop's kill has brought a star.
+                m.withStars = i == 12;
                 gm.points[i] = m.gameObject.Hidden();
             }
 
@@ -489,11 +491,18 @@ namespace Host
             // Mission 4: the brawl or the shoot-out, and the car.
             pr.targetsMis4 = new[] { Vehicle("Mis4Car", default, false, false, typeof(Mis4Veh)), Npc("Mis4Enemy", 1, false, typeof(Mis4Trgts)) };
             pr.targetsPosMis4 = Spots("Mis4Pos_", new Vector3(-40, 0, 60), 3);
+            // Mission cars carry no clean-up script: a wreck is destroyed, which their scripts count
+            // (the RPG step) or fail the mission on; a death's clean-up leaves them.
+            foreach (GameObject car in new[] { rangeCar, pr.targetsMis3[0], pr.targetsMis4[0] })
+            {
+                UnityEngine.Object.Destroy(car.GetComponent<DestroyGameObject>());
+            }
             // Missions 5 and 6: the item and the ambush.
             GameObject props6 = Props("Mis6Props");
             Mis6Trig t6 = Go("Mis6Ambush", props6.transform, new Vector3(-120, 0, 0)).Add<Mis6Trig>();
             t6.gameObject.Box(new Vector3(10, 4, 10), Up * 2);
             GameObject enemy6 = Npc("Mis6Enemy", 11, false);
+            enemy6.GetComponent<AIManager>().fear = true;
             t6.enemies.Add(new Mis6Trig.PointSettnigs { prefabTarg = enemy6, reactDistance = 30, idPoint = 0 });
             t6.enemies.Add(new Mis6Trig.PointSettnigs { prefabTarg = enemy6, reactDistance = 30, idPoint = 1 });
             pr.propsMis6 = props6;
@@ -505,12 +514,13 @@ namespace Host
             pr.vehPosMis6 = At("Mis6CarPos", -140, 8);
             // Mission 7: the helicopter, the roof and the cop.
             pr.propsMis7 = Props("Mis7Props");
-            Go("Mis7Escape", pr.propsMis7.transform, new Vector3(-34, 0, -72), typeof(Mis7Trig)).Box(new Vector3(4, 4, 4));
+            Go("Mis7Escape", pr.propsMis7.transform, new Vector3(-34, 0, 118), typeof(Mis7Trig)).Box(new Vector3(4, 4, 4));
             pr.heliPref = Helicopter("Mis7Heli", default);
             GameObject thug = Npc("Mis7Thug", 1, false);
             pr.trgtPrefMis7 = new[] { thug, thug, Npc("Mis7Cop", 1, false, typeof(Mis7Trgt)), Npc("Mis7Guard", 11, false, typeof(Mis7Trgt)), Npc("Mis7Guard2", 11, false, typeof(Mis7Trgt)) };
             pr.trgtPrefMis7[2].GetComponent<Mis7Trgt>().trgt = true;
-            pr.spawnPointMis7 = Spots("Mis7Spawn_", new Vector3(-50, 0, -60), 7);
+            // Near the roof (point 11), so the cop is there when the helicopter lands.
+            pr.spawnPointMis7 = Spots("Mis7Spawn_", new Vector3(-50, 0, 130), 7);
             pr.itemMis7 = Pickup("Mis7Armor", default, Items.armor, 50);
             // Mission 8: the rescue, the cut-scene and the final panel.
             pr.propsMis8 = Props("Mis8Props");
@@ -519,6 +529,7 @@ namespace Host
             Mis8Trig t8 = Go("Mis8Ambush", pr.propsMis8.transform, new Vector3(-150, 0, 0)).Add<Mis8Trig>();
             t8.gameObject.Box(new Vector3(10, 4, 10), Up * 2);
             t8.prefabTarg = new[] { Npc("Mis8Enemy", 11, false) };
+            t8.prefabTarg[0].GetComponent<AIManager>().fear = true;
             t8.enemies.Add(new Mis8Trig.PointSettnigs { reactDistance = 30, idPoint = 0 });
             t8.enemies.Add(new Mis8Trig.PointSettnigs { reactDistance = 30, idPoint = 1 });
             pr.spawnPointsMis8 = Spots("Mis8Spawn_", new Vector3(-160, 0, 10), 2);
@@ -575,7 +586,8 @@ namespace Host
         static Mission Point(string name, Vector3 pos, Dialoge d, EventSystem end)
         {
             GameObject g = Go(name, null, pos);
-            g.Box(new Vector3(4, 3, 4), Up * 1.5f);
+            // Narrow enough that a player put out of a car stopped on it stands outside.
+            g.Box(new Vector3(3, 3, 3), Up * 1.5f);
             Mission m = g.Add<Mission>();
             m.dialoge = d;
             m.endDial = end;
@@ -638,7 +650,7 @@ namespace Host
             am.source.playOnAwake = true;
             am.action = Src("ActionSource", null, false);
             am.music = Src("Music", null, false);
-            am.menuMus = Src("MenuMusic", am.menu = Clip("MenuTheme", 60), false);
+            am.menuMus = Src("MenuMusic", am.menu = Clip("MenuTheme", 60), true);
             am.text = Src("TextSound", Clip("Typing", 1), true);
             am.policeSiren = Src("Siren", Clip("Siren", 2), true);
             am.policeRadio = Clips("PoliceRadio", 2, 2);
@@ -835,6 +847,7 @@ namespace Host
             g.Add<Rigidbody>().isKinematic = true;
             g.Box(new Vector3(3, 2, 5), Up, true);
             Tank t = g.Add<Tank>();
+            g.Add<VehicleHit>();
             t.Turret = Go("Turret", g.transform, Up * 2);
             t.MainGun = Go("MainGun", t.Turret.transform, new Vector3(0, 0.3f, 1));
             t.WeaponLists = new WeaponLauncher[2];

@@ -6,7 +6,7 @@ namespace MyTPS
 {
     /// <summary>
     /// Player camera rig: stands on the player, turned to LookAngle (yaw) by the "Mouse X" touch
-    /// axis; mainCamera is its child, set back behind the player.
+    /// axis; mainCamera is its child, set back behind the player and tilted by "Mouse Y".
     /// </summary>
     public class CameraHandler : MonoBehaviour
     {
@@ -17,9 +17,12 @@ namespace MyTPS
 
         // Degrees a second per unit of axis times rotateSpeed: 180 at full stick and sensitivity 0.01.
         const float TurnRate = 18000f;
+        // How far the camera tilts up or down, in degrees.
+        const float MaxTilt = 40f;
 
         bool hold;
         Transform look;
+        float tilt;
 
         void Update()
         {
@@ -42,6 +45,8 @@ namespace MyTPS
             }
             LookAngle += CnInputManager.GetAxis("Mouse X") * rotateSpeed * TurnRate * Time.deltaTime;
             transform.rotation = Quaternion.Euler(0f, LookAngle, 0f);
+            tilt = Mathf.Clamp(tilt - CnInputManager.GetAxis("Mouse Y") * rotateSpeed * TurnRate * Time.deltaTime, -MaxTilt, MaxTilt);
+            mainCamera.transform.localEulerAngles = new Vector3(tilt, 0f, 0f);
         }
 
         /// <summary>
@@ -52,6 +57,8 @@ namespace MyTPS
             StopAllCoroutines();
             hold = false;
             look = null;
+            tilt = 0f;
+            mainCamera.transform.localEulerAngles = Vector3.zero;
             Transform player = GameManager.instance.player;
             LookAngle = player.eulerAngles.y;
             transform.position = player.position;

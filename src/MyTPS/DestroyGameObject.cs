@@ -43,8 +43,9 @@ namespace MyTPS
 
         private float t;
 
-        // Start is called before the first frame update
-        void Start()
+        // Awake, not Start: a pooled object taken out and cleared again in the same frame (a
+        // death or refusal right after a spawn) has not had its Start yet.
+        void Awake()
         {
             cc = GetComponent<CarComponents>();
             bc = GetComponent<BikeComponents>();

@@ -10,6 +10,25 @@ namespace MyTPS
     {
         public Transform target;
 
+        // Its camera renders only while the rig is on, so it sees nothing from where it was left.
+        void OnEnable()
+        {
+            Show(true);
+        }
+
+        void OnDisable()
+        {
+            Show(false);
+        }
+
+        void Show(bool on)
+        {
+            foreach (Camera c in GetComponentsInChildren<Camera>())
+            {
+                c.enabled = on;
+            }
+        }
+
         void Update()
         {
             if (target == null)
