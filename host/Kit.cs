@@ -88,7 +88,7 @@ namespace Host
             return b;
         }
 
-        public static Slider Slide(string name, Transform parent, float min, float max, float value, UnityAction<float> onChange = null)
+        internal static Slider Slide(string name, Transform parent, float min, float max, float value, UnityAction<float> onChange = null)
         {
             Slider s = Ui<Slider>(name, parent);
             s.maxValue = max;
@@ -101,7 +101,7 @@ namespace Host
             return s;
         }
 
-        public static Dropdown Drop(string name, Transform parent, UnityAction<int> onChange)
+        internal static Dropdown Drop(string name, Transform parent, UnityAction<int> onChange)
         {
             Dropdown d = Ui<Dropdown>(name, parent);
             d.options.AddRange(new[] { "Low", "Medium", "High", "Ultra" });
@@ -110,7 +110,7 @@ namespace Host
         }
 
         /// <summary>A box collider, a trigger unless solid.</summary>
-        public static BoxCollider Box(this GameObject g, Vector3 size, Vector3 center = default, bool solid = false)
+        internal static BoxCollider Box(this GameObject g, Vector3 size, Vector3 center = default, bool solid = false)
         {
             BoxCollider c = g.Add<BoxCollider>();
             c.size = size;

@@ -8,7 +8,7 @@ public class CombatTests
 {
     static void Saved(int weapon, int ammo)
     {
-        PlayerPrefs.SetInt("FirstPlay", 1);
+        Played();
         PlayerPrefs.SetInt("money", 1000);
         PlayerPrefs.SetInt("Weap" + weapon, 1);
         PlayerPrefs.SetInt("Ammo" + weapon, ammo);
@@ -20,13 +20,6 @@ public class CombatTests
         Get<AIManager>(name).ChangeAIState(AIStates.stay);
         Go(name).transform.position = p;
         return Get<StatesManager>(name);
-    }
-
-    static void Fire(float seconds)
-    {
-        Do("press Fire");
-        Wait(seconds);
-        Do("release Fire");
     }
 
     static StatesManager Player => Get<StatesManager>("Player");
@@ -61,11 +54,11 @@ public class CombatTests
         Assert.True(Get<AIVehicle>("Bike_1").mHealth < 1000);
     }
 
-    /// <summary>Job 6: a punch lands on the one in front; flame burns 8 a tick and burns a car.</summary>
+    /// <summary>Job 6: a punch lands on the one in front; flame burns 8 a tick and burns a car; a thrown grenade kills.</summary>
     [Fact]
     public void PunchLandsAndFlameBurnsCharactersAndCars()
     {
-        Play.Start(seconds: 2, prefs: () => Saved(13, 200));
+        Play.Start(seconds: 2, prefs: () => { Saved(13, 200); Saved(10, 4); });
         StatesManager npc = Stand("Walker(Clone)", new Vector3(0, 0, 1.3f));
         Fire(0.4f);
         Assert.InRange(100 - npc.curHealth, 13, 17);
@@ -83,6 +76,15 @@ public class CombatTests
         Fire(0.2f);
         float hp = Get<AIVehicle>("Car_1").mHealth;
         Assert.True(hp < 1000 && hp % 8 == 0);
+
+        Do("move Car_1 -20,0,20");
+        Do("tap Weap_Grenade");
+        Wait(0.5f);
+        npc = Stand("Citizen(Clone)", new Vector3(0, 0, 8));
+        Fire(0.1f);
+        Wait(3);
+        Assert.Equal("1/2", Text("AmmoText"));
+        Assert.True(npc.states.isDead);
     }
 
     /// <summary>Job 9: drowning on foot: "Wasted", −150, full health saved, back at Resp_0.</summary>
@@ -108,13 +110,7 @@ public class CombatTests
     public void DyingInACarDuringARepeatMissionRestartsItFromTheSnapshot()
     {
         Play.Start(seconds: 2, prefs: () => Saved(1, 30));
-        Do("move Player 30,0,30");
-        for (int i = 0; i < 6; i++)
-        {
-            Wait(1);
-            Do("tap DialogeTouch");
-        }
-        Wait(4);
+        TakeMission(30);
         Assert.True(RepeatMissionManager.inst.missionOn);
         RuntimeWeapon pistol = Player.runtime.runtime_weapons.Find(r => r.w_actual.id == 1);
         pistol.curCarrying = 0;

@@ -1,4 +1,3 @@
-using System.IO;
 using MyTPS;
 using UnityEngine;
 using Xunit;
@@ -9,14 +8,8 @@ public class DialogueTests
 {
     static void Saved()
     {
-        PlayerPrefs.SetInt("FirstPlay", 1);
+        Played();
         PlayerPrefs.SetInt("money", 400);
-    }
-
-    static bool Shown(string name)
-    {
-        GameObject g = Go(name);
-        return g != null && g.activeSelf;
     }
 
     /// <summary>Job 10: the page types out with sound; a tap while typing shows it all, the next the next page; after the last the panel goes down and the end event starts the car mission.</summary>
@@ -46,7 +39,6 @@ public class DialogueTests
         Wait(3);
         Assert.False(Shown("DialogePanel"));
         Assert.True(RepeatMissionManager.inst.missionOn);
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 11: on foot or driving slowly in, with no stars: snapshot saved, dialogue, paused (the driver put out first); wanted: the refusal message only.</summary>
@@ -64,9 +56,7 @@ public class DialogueTests
         string mover = "Player";
         if (inCar)
         {
-            Do("move Player -2,0,-12");
-            Do("call GameManager GameManager GetInOut 0");
-            Wait(3.5f);
+            GetIn(-2);
             mover = "Car_1";
         }
         Do("move " + mover + " 30,0,30");
@@ -87,7 +77,6 @@ public class DialogueTests
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(400, PlayerPrefs.GetInt("M_money", 0));
         }
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 14: refusing a running car mission puts the player out at Resp_0 and restores the snapshot.</summary>
@@ -95,14 +84,7 @@ public class DialogueTests
     public void RefuseStopsTheMissionAndRestoresTheSnapshot()
     {
         Play.Start(seconds: 2, prefs: Saved);
-        Do("move Player 30,0,30");
-        for (int i = 0; i < 2; i++)
-        {
-            Wait(1);
-            Do("tap DialogeTouch");
-        }
-        Wait(5);
-        Assert.Equal(CharState.car, Get<StatesManager>("Player").curState);
+        TakeMission(30);
         PlayerManager.inst.TakeMoney(700);
 
         Do("tap MapButton");
@@ -115,6 +97,5 @@ public class DialogueTests
         Assert.False(Shown("CP1_0"));
         Assert.Null(Go("RepeatCar(Clone)"));
         Assert.Equal(1f, Time.timeScale);
-        File.Delete(PlayerPrefs.FilePath);
     }
 }

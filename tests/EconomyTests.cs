@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using MyTPS;
 using UnityEngine;
@@ -10,21 +9,10 @@ using static Play;
 /// <summary>Jobs 2-4: the daily gift, the ATM and the pickups, with the money rules they pay through.</summary>
 public class EconomyTests
 {
-    static void Saved()
-    {
-        PlayerPrefs.SetInt("FirstPlay", 1);
-    }
-
     static void Walk(string to)
     {
         Do("move Player " + to);
         Wait(0.6f);
-    }
-
-    static bool Shown(string name)
-    {
-        GameObject g = Go(name);
-        return g != null && g.activeSelf;
     }
 
     /// <summary>Job 2: the day's gift is paid, the next day and today saved; day 5 wraps to 1; a second Init the same day keeps the panel hidden.</summary>
@@ -33,7 +21,7 @@ public class EconomyTests
     [InlineData(5, 1000, 1)]
     public void GiftPaysTheDayAndSavesTheNext(int day, int money, int next)
     {
-        Play.Start(seconds: 2, prefs: () => { Saved(); PlayerPrefs.SetInt("Day", day); });
+        Play.Start(seconds: 2, prefs: () => { Played(); PlayerPrefs.SetInt("Day", day); });
         Assert.True(Shown("PanelGifts"));
         Assert.True(Shown("Day" + day + "_Take"));
 
@@ -47,14 +35,13 @@ public class EconomyTests
 
         Do("call DailyGifts DailyGifts Init");
         Assert.False(Shown("PanelGifts"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 3: cash once, the cooldown after a restart, then shot to pieces: two drops, two stars, broken.</summary>
     [Fact]
     public void AtmPaysOnceThenWaitsAndBreaksWhenShot()
     {
-        Play.Start(seconds: 2, prefs: () => { Saved(); PlayerPrefs.SetInt("Weap11", 1); PlayerPrefs.SetInt("Ammo11", 120); });
+        Play.Start(seconds: 2, prefs: () => { Played(); PlayerPrefs.SetInt("Weap11", 1); PlayerPrefs.SetInt("Ammo11", 120); });
         Walk("-12,0,9.3");
         Assert.Equal("Received cash +300", Text("Message"));
         Wait(1);
@@ -67,9 +54,7 @@ public class EconomyTests
 
         Do("tap Weap_AK47");
         Walk("-12,0,2");
-        Do("press Fire");
-        Wait(2);
-        Do("release Fire");
+        Fire(2);
         Assert.True(Shown("ATMBroken"));
         Assert.False(Shown("ATMBody"));
         Assert.Equal(2, Object.FindObjectsOfType<Item>().Count(i => i.name == "MoneyDrop(Clone)"));
@@ -77,7 +62,6 @@ public class EconomyTests
         Walk("-12,0,9.3");
         Wait(0.5f);
         Assert.Matches(@"^ATM is broken, wait (60m 00s|59m \d\ds)$", Text("Message"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>The ATM's waits run on the wall clock from the saved start: minutes and seconds two digits each; past the wait it pays again.</summary>
@@ -87,20 +71,19 @@ public class EconomyTests
     [InlineData("LastCash0", 601, "Received cash +300")]
     public void AtmCooldownFormats(string key, int secondsAgo, string message)
     {
-        Play.Start(seconds: 1, prefs: Saved);
+        Play.Start(seconds: 1, prefs: Played);
         PlayerPrefs.SetString(key, (DateTime.Now.Ticks - (secondsAgo * 10 + 5) * 1000000L).ToString());
         Get<ATM>("ATM_0").Init();
         Do("move Player -12,0,9.3");
         Wait(0.1f);
         Assert.Equal(message, Text("Message"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>The shown money counts in shrinking steps to the real value; a loss past the balance stops at 0.</summary>
     [Fact]
     public void MoneyCountsUpInStepsAndClampsAtZero()
     {
-        Play.Start(seconds: 1, prefs: () => { Saved(); PlayerPrefs.SetInt("money", 5000); });
+        Play.Start(seconds: 1, prefs: () => { Played(); PlayerPrefs.SetInt("money", 5000); });
         Do("call PlayerManager PlayerManager TakeMoney 3250");
         Assert.Equal("6000", Text("MoneyText"));
         Wait(3);
@@ -111,14 +94,13 @@ public class EconomyTests
         Assert.Equal(0, PlayerManager.inst.money);
         Wait(3);
         Assert.Equal("0", Text("MoneyText"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 4: ammo adds the weapon, armour and health up to their max, a star comes off, money about its value, a save point saves and moves.</summary>
     [Fact]
     public void PickupsGiveTheirEffectAndSavePointSaves()
     {
-        Play.Start(seconds: 1, prefs: () => { Saved(); PlayerPrefs.SetInt("health", 90); });
+        Play.Start(seconds: 1, prefs: () => { Played(); PlayerPrefs.SetInt("health", 90); });
         StatesManager p = Get<StatesManager>("Player");
         Walk("-12,0,15");
         Assert.True(Shown("Weap_AK47"));
@@ -140,14 +122,13 @@ public class EconomyTests
         Assert.Equal(30, PlayerPrefs.GetInt("Ammo11", 0));
         Assert.Equal(PlayerManager.inst.money, PlayerPrefs.GetInt("money", 0));
         Assert.Equal(Go("Resp_1").transform.position, p.transform.position);
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Full health, full armour, no stars: the pickup stays; a save point while wanted only says so.</summary>
     [Fact]
     public void PickupsWithNothingToDoStayAndWantedCannotSave()
     {
-        Play.Start(seconds: 1, prefs: () => { Saved(); PlayerPrefs.SetInt("armor", 50); });
+        Play.Start(seconds: 1, prefs: () => { Played(); PlayerPrefs.SetInt("armor", 50); });
         Walk("-8,0,15");
         Walk("-4,0,15");
         Walk("0,0,15");
@@ -159,6 +140,5 @@ public class EconomyTests
         Wait(1.5f);
         Assert.Null(PlayerPrefs.Raw("SaveID"));
         Assert.Equal(new Vector3(-6, 0, 0), Go("Player").transform.position);
-        File.Delete(PlayerPrefs.FilePath);
     }
 }

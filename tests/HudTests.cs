@@ -1,4 +1,3 @@
-using System.IO;
 using MyTPS;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +9,7 @@ public class HudTests
 {
     static void Saved(int ak)
     {
-        PlayerPrefs.SetInt("FirstPlay", 1);
+        Played();
         PlayerPrefs.SetInt("Weap11", 1);
         PlayerPrefs.SetInt("Ammo11", ak);
     }
@@ -52,7 +51,6 @@ public class HudTests
         Assert.InRange(Get<RectTransform>("Crosshair").sizeDelta.y, 21, 180);
         Wait(6);
         Assert.InRange(Get<RectTransform>("Crosshair").sizeDelta.y, 20, 21);
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>A saved total fills the magazine first, the rest is carried; Save writes the total back.</summary>
@@ -68,7 +66,6 @@ public class HudTests
         PlayerPrefs.SetInt("Ammo11", 0);
         PlayerManager.inst.Save(false);
         Assert.Equal(total, PlayerPrefs.GetInt("Ammo11", 0));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 8: sprinting drains stamina; at 0 sprint locks and the bar blinks until it is full again.</summary>
@@ -100,6 +97,5 @@ public class HudTests
         Do("press Sprint");
         Wait(0.5f);
         Assert.True(p.states.isRunning);
-        File.Delete(PlayerPrefs.FilePath);
     }
 }

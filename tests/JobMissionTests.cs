@@ -1,4 +1,3 @@
-using System.IO;
 using MyTPS;
 using UnityEngine;
 using Xunit;
@@ -9,27 +8,8 @@ public class JobMissionTests
 {
     static void Saved()
     {
-        PlayerPrefs.SetInt("FirstPlay", 1);
+        Played();
         PlayerPrefs.SetInt("money", 200);
-    }
-
-    static bool Shown(string name)
-    {
-        GameObject g = Go(name);
-        return g != null && g.activeSelf;
-    }
-
-    /// <summary>Walks into a repeat point and taps through its dialogue; the mission then seats the player in its car.</summary>
-    static void TakeMission(int x)
-    {
-        Do("move Player " + x + ",0,30");
-        for (int i = 0; i < 2; i++)
-        {
-            Wait(1);
-            Do("tap DialogeTouch");
-        }
-        Wait(5);
-        Assert.Equal(CharState.car, Get<StatesManager>("Player").curState);
     }
 
     static bool MarkerOver(string zone)
@@ -37,14 +17,6 @@ public class JobMissionTests
         Bounds b = Go(zone).GetComponent<Collider>().bounds;
         Vector3 p = Go("CargoMarker").transform.position;
         return p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z;
-    }
-
-    /// <summary>Gets into the parked car (x -2) or bike (x 6).</summary>
-    static void GetIn(float x)
-    {
-        Do("move Player " + x + ",0,-12");
-        Do("call GameManager GameManager GetInOut 0");
-        Wait(3.5f);
     }
 
     /// <summary>Job 13: both routes, checkpoint by checkpoint, to the reward, then the point locked with its timer (and not taken while locked).</summary>
@@ -74,7 +46,6 @@ public class JobMissionTests
         Wait(1);
         Assert.False(Shown("DialogePanel"));
         Assert.False(RepeatMissionManager.inst.missionOn);
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>One message a checkpoint (first, new, last) and 10 s more on the countdown for each reached.</summary>
@@ -97,7 +68,6 @@ public class JobMissionTests
             int now = int.Parse(Text("Message").TrimEnd('.'));
             Assert.InRange(now - left + (Time.time - at), 9, 11);
         }
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>The countdown at zero: "Mission Failed", the snapshot back, the same mission started again.</summary>
@@ -119,7 +89,6 @@ public class JobMissionTests
         Assert.Equal(new[] { false, false, false }, RepeatMissionManager.inst.mis_carpoints_2_points);
         Assert.True(Shown("CP2_0"));
         Assert.Equal(CharState.car, Get<StatesManager>("Player").curState);
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>The cooldown shows minutes and two-digit seconds.</summary>
@@ -133,7 +102,6 @@ public class JobMissionTests
         Do("set RepeatMission_1 MissionTimer timer " + left);
         Wait(0.03f);
         Assert.Equal(shown, Text("RepeatTimer_1"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 15: the door opens for a driven vehicle and shuts when the player gets out; the sale pays by kind, clears the stars, saves and shuts the gate for 180 s.</summary>
@@ -167,7 +135,6 @@ public class JobMissionTests
         Assert.False(Shown("SellTrigger"));
         Assert.True(Shown("GateBox"));
         Assert.Matches(@"^(2:5\d|3:00)$", Text("TheftTimerText"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 16: the first action picks the cargo up and moves the marker, the second delivers for the distance.</summary>
@@ -192,7 +159,6 @@ public class JobMissionTests
         Assert.Equal(200 + pay, PlayerManager.inst.money);
         Assert.Equal(200 + pay, PlayerPrefs.GetInt("money", 0));
         Assert.False(Shown("MissionCargo"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>A vehicle breaking the box fails the job, which can't be taken again for 30 s.</summary>
@@ -216,6 +182,5 @@ public class JobMissionTests
         Do("active MissionCargo true");
         Wait(0.5f);
         Assert.True(Shown("MissionCargo"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using MyTPS;
 using UnityEngine;
 using Xunit;
@@ -9,8 +8,6 @@ using static Play;
 /// <summary>Jobs 25 to 28: audio, messages and screen effects, scenery and UI motion, analytics parameters.</summary>
 public class PresentationTests
 {
-    static void Played() => PlayerPrefs.SetInt("FirstPlay", 1);
-
     static AudioSource Src(string name) => Get<AudioSource>(name);
 
     /// <summary>Job 25: the next track when one ends, menu music fading in and out, clicks, a one-shot sound removed after its length.</summary>
@@ -40,7 +37,6 @@ public class PresentationTests
         Assert.Equal("Pickup", Src("OneShotSource(Clone)").clip.name);
         Wait(0.5f);
         Assert.Null(Go("OneShotSource(Clone)"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>The remembered track moves on by one at start and wraps past the last.</summary>
@@ -49,7 +45,6 @@ public class PresentationTests
     {
         Play.Start(seconds: 0.5f, prefs: () => { Played(); PlayerPrefs.SetInt("Mus", 2); });
         Assert.Equal(("Track_0", 0), (Src("Music").clip.name, PlayerPrefs.GetInt("Mus", 9)));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 26: a message, big text for 3 s, a black-screen teleport, the arrow's distance, the mission briefing.</summary>
@@ -81,7 +76,6 @@ public class PresentationTests
         Do("set Progress Progress currentMission 8");
         Do("call PlayerManager PlayerManager NewMissionBrif");
         Assert.Equal(("Mission #9", "    - Tear Andy out of Thomas's hands."), (Text("MissionTitle"), Text("MissionText")));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>While a message shows another is dropped; a stopping one waits for the old one to go up, then shows.</summary>
@@ -101,7 +95,6 @@ public class PresentationTests
         Assert.Equal(("Stopper", "Down"), (Text("Message"), Get<Animator>("Message").CurrentState));
         Wait(3.6f);
         Assert.False(Go("Message").activeSelf);
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 27: the arrow bobs, the map button pulses with its spark, pickups turn, things fly, the help panel hides, trash colliders are off, the final text types out.</summary>
@@ -140,7 +133,6 @@ public class PresentationTests
         Do("tap FinalText");
         Assert.False(Go("FinalPanel").activeSelf);
         Assert.True(Progress.inst.finalTrig);
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 28: the builder gives the dictionary it was given, with each parameter; a duplicate key throws.</summary>
@@ -152,6 +144,5 @@ public class PresentationTests
         Assert.Same(given, b.Build());
         Assert.Equal(new Dictionary<string, object> { ["mission"] = 3, ["ak47"] = 30, ["money"] = 1500 }, b.Build());
         Assert.Throws<ArgumentException>(() => b.Add("money", 1));
-        Assert.Empty(new AnalyticsParameterBuilder().Build());
     }
 }

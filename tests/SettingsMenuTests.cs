@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using MyTPS;
 using MyTPS.MainMenu;
 using UnityEngine;
@@ -11,8 +10,6 @@ using static Play;
 /// <summary>Jobs 22, 23 and 24: the in-game settings, the pause and map menu, the main menu.</summary>
 public class SettingsMenuTests
 {
-    static void Played() => PlayerPrefs.SetInt("FirstPlay", 1);
-
     static float Mixer(string p)
     {
         Get<Settings>("GameManager").mixer.GetFloat(p, out float v);
@@ -44,7 +41,6 @@ public class SettingsMenuTests
         Assert.Equal(new[] { 800f, 800f, 3000f }, Array.ConvertAll(Get<UmbraEvolution.PerLayerCulling>("MainCamera").layerCullInfos, l => l.cullDistance));
         Assert.Equal((12, 30), (GameManager.instance.maxVehicles, GameManager.instance.maxHumans));
         Assert.Equal((3, 800f, 12, 30), (PlayerPrefs.GetInt("Graph"), PlayerPrefs.GetFloat("Rend", 0), PlayerPrefs.GetInt("TrV"), PlayerPrefs.GetInt("TrP")));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Cancel puts the controls back as they were at open and applies nothing; a later save at low quality turns city shadows off.</summary>
@@ -67,7 +63,6 @@ public class SettingsMenuTests
         Do("tap SaveSettings");
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.Equal(ShadowCastingMode.Off, Get<MeshRenderer>("Building_0").shadowCastingMode);
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Sensitivity, music and the UI volume apply and save at once, cancel or not; game SFX stays muted until the menu closes.</summary>
@@ -86,7 +81,6 @@ public class SettingsMenuTests
         Assert.Equal((0.05f, -20f, -30f), (PlayerPrefs.GetFloat("Sens", 0), PlayerPrefs.GetFloat("SFX", 0), PlayerPrefs.GetFloat("Music", 0)));
         Do("tap ResumeButton");
         Assert.Equal(-20f, Mixer("SFX"));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 23: the menu pauses, mutes SFX, renders the big map once; no video; exit dialog; resume; Main Menu loads scene 1.</summary>
@@ -94,11 +88,8 @@ public class SettingsMenuTests
     public void MapMenuPausesAndItsButtonsWork()
     {
         Play.Start(seconds: 1, prefs: Played);
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
         float t = 0;
-        try
+        string log = Log(() =>
         {
             Do("tap MapButton");
             t = Time.time;
@@ -107,13 +98,9 @@ public class SettingsMenuTests
             Wait(0.1f);
             Do("tap CloseFreeButton");
             Do("tap AchievementsButton");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Equal(1, log.ToString().Split("BigMapCamera rendered").Length - 1);
-        Assert.Contains("Social: show achievements", log.ToString());
+        });
+        Assert.Equal(1, log.Split("BigMapCamera rendered").Length - 1);
+        Assert.Contains("Social: show achievements", log);
         Assert.Equal((0f, t), (Time.timeScale, Time.time));
         Assert.Equal(-80f, Mixer("SFX"));
         Assert.True(Go("ShopButton").activeSelf && !Go("RefuseButton").activeSelf);
@@ -133,7 +120,6 @@ public class SettingsMenuTests
         Do("tap MenuYes");
         Wait(0.1f);
         Assert.Equal(("MainMenu", 1f), (SceneManager.Current, Time.timeScale));
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Wanted or on a repeat mission: no shop, a refuse button; the free-money panel opened in play pauses and its close resumes.</summary>
@@ -156,7 +142,6 @@ public class SettingsMenuTests
         Assert.Equal(0f, Time.timeScale);
         Do("tap CloseFreeButton");
         Assert.Equal(1f, Time.timeScale);
-        File.Delete(PlayerPrefs.FilePath);
     }
 
     /// <summary>Job 24: the main menu loads the saved settings into its controls, saves each change, and moves the marker to the pressed button.</summary>
@@ -175,6 +160,5 @@ public class SettingsMenuTests
         Assert.Equal(0, QualitySettings.GetQualityLevel());
         Do("tap ShopButton");
         Assert.Equal(Go("ShopButton").transform, Go("TipsMarker").transform.parent);
-        File.Delete(PlayerPrefs.FilePath);
     }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -30,6 +29,5 @@ public class StartGameTests
         Assert.Equal(0f, (Go("Player").transform.position - Go("Resp_0").transform.position).magnitude, 3);
         Assert.NotNull(Go("OurCar(Clone)"));
         Assert.Equal(1, PlayerPrefs.GetInt("FirstPlay", 0));
-        File.Delete(PlayerPrefs.FilePath);
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using MyTPS;
 using UnityEngine;
 using UnityEngine.UI;
@@ -74,25 +73,7 @@ public class StoryMissionTests
     {
         Run("tap Weap_" + weapon);
         Wait(0.3f);
-        Run("press Fire");
-        Wait(seconds);
-        Run("release Fire");
-    }
-
-    static string Log(Action a)
-    {
-        TextWriter was = Console.Out;
-        StringWriter w = new StringWriter();
-        Console.SetOut(w);
-        try
-        {
-            a();
-        }
-        finally
-        {
-            Console.SetOut(was);
-        }
-        return w.ToString();
+        Play.Fire(seconds);
     }
 
     static void Guns(params int[] ids)
@@ -375,9 +356,7 @@ public class StoryMissionTests
         Until(() => Message == "Start!");
         string log = Log(() =>
         {
-            Run("press Fire");
-            Wait(fireSeconds);
-            Run("release Fire");
+            Play.Fire(fireSeconds);
             Until(() => Message.Contains("hits"));
         });
         Assert.Equal(hits + " hits in the target from 3", Message);
@@ -386,7 +365,6 @@ public class StoryMissionTests
 
     [Theory]
     [InlineData(0, "Mission #1", "    - Reach your friend's house without incident.")]
-    [InlineData(8, "Mission #9", "    - Tear Andy out of Thomas's hands.")]
     [InlineData(9, "Mission #10", "    - Tear Andy out of Thomas's hands.")]
     public void MissionBriefing_TitleCountsFromOne_AndAnUnknownMissionKeepsTheText(int n, string title, string text)
     {

@@ -14,7 +14,7 @@ public class StreetTests
     {
         Play.Start(seconds: seconds, prefs: () =>
         {
-            PlayerPrefs.SetInt("FirstPlay", 1);
+            Played();
             PlayerPrefs.SetInt("Weap1", 1);
             PlayerPrefs.SetInt("Ammo1", 60);
         });
@@ -69,9 +69,7 @@ public class StreetTests
         Do("tap Weap_Pistol");
         Wait(0.5f);
         Go("Walker(Clone)").transform.position = new Vector3(0, 0, 10);
-        Do("press Fire");
-        Wait(0.1f);
-        Do("release Fire");
+        Fire(0.1f);
         Assert.Equal(AIStates.walkAway, Get<AIManager>("Walker(Clone)").aiState);
 
         Object.Instantiate(Progress.inst.propsMis6);
@@ -80,9 +78,7 @@ public class StreetTests
         AIManager[] enemies = Object.FindObjectsOfType<AIManager>().Where(a => a.name == "Mis6Enemy(Clone)").ToArray();
         Assert.Equal(2, enemies.Length);
         Wait(1);
-        Do("press Fire");
-        Wait(0.1f);
-        Do("release Fire");
+        Fire(0.1f);
         Assert.All(enemies, e => Assert.Equal(AIStates.shoot, e.aiState));
 
         Do("move Player 600,0,0");

@@ -10,20 +10,26 @@ public class VehicleTests
     {
         GameManager.accelFwd = GameManager.accelBack = 0;
         GameManager.shift = false;
-        Play.Start(seconds: 2, prefs: () => PlayerPrefs.SetInt("FirstPlay", 1));
+        Play.Start(seconds: 2, prefs: Played);
     }
 
     static Transform Seat => Go("Player").transform.parent;
+
+    /// <summary>Walks to a vehicle and taps its get-in button.</summary>
+    static void Enter(string at, string button)
+    {
+        Do("move Player " + at);
+        Wait(0.5f);
+        Do("tap " + button);
+        Wait(1.2f);
+    }
 
     /// <summary>Job 17: get in a car (a second press inside the 3 s cooldown is ignored), drive, knock a prop over, get out; the car explodes; then the bike.</summary>
     [Fact]
     public void DrivingACarAndABike()
     {
         Begin();
-        Do("move Player 0,0,-10");
-        Wait(0.5f);
-        Do("tap GetInVehicle");
-        Wait(1.2f);
+        Enter("0,0,-10", "GetInVehicle");
         Assert.True(Go("Car_UI").activeSelf);
         Assert.Same(Go("Car_1").transform, Seat.parent);
         Do("tap OutVeh");
@@ -45,10 +51,7 @@ public class VehicleTests
         Assert.True(Get<AIVehicle>("Car_1").mHealth <= 0);
         Assert.True(Go("Explosion(Clone)").activeSelf);
         Wait(2);
-        Do("move Player 8,0,-10");
-        Wait(0.2f);
-        Do("tap GetInVehicle");
-        Wait(1.2f);
+        Enter("8,0,-10", "GetInVehicle");
         Assert.Same(Go("Bike_1").transform, Seat.parent);
         Assert.True(Go("Car_UI").activeSelf);
     }
@@ -58,10 +61,7 @@ public class VehicleTests
     public void FlyingTheHelicopterAndDrivingTheTank()
     {
         Begin();
-        Do("move Player 20,0,-12");
-        Wait(0.5f);
-        Do("tap GetInHelic");
-        Wait(1.2f);
+        Enter("20,0,-12", "GetInHelic");
         Do("axis HeliUp 1");
         Wait(2);
         Assert.Equal("11", Text("HeightText"));
@@ -74,10 +74,7 @@ public class VehicleTests
         Wait(1.2f);
         Assert.False(Go("Heli_UI").activeSelf);
 
-        Do("move Player 35,0,-12");
-        Wait(0.5f);
-        Do("tap GetInTank");
-        Wait(1.2f);
+        Enter("35,0,-12", "GetInTank");
         Assert.True(Go("Tank_UI").activeSelf);
         Do("axis TankVer 1");
         Wait(1);
@@ -137,10 +134,7 @@ public class VehicleTests
     {
         Begin();
         Get<AIVehicle>("Car_1").automaticGear = automatic;
-        Do("move Player 0,0,-10");
-        Wait(0.5f);
-        Do("tap GetInVehicle");
-        Wait(1.2f);
+        Enter("0,0,-10", "GetInVehicle");
         GameManager.shift = shiftDown;
         GameManager.accelFwd = gas;
         GameManager.accelBack = back;
@@ -160,10 +154,7 @@ public class VehicleTests
     public void TankBarrelIsClampedAndWeaponsCycle()
     {
         Begin();
-        Do("move Player 35,0,-12");
-        Wait(0.5f);
-        Do("tap GetInTank");
-        Wait(1.2f);
+        Enter("35,0,-12", "GetInTank");
         Do("axis TankVer2 1");
         Wait(8);
         Assert.Equal(10, Go("MainGun").transform.localEulerAngles.x, 2);

@@ -178,11 +178,7 @@ namespace MyTPS
         void GetOut()
         {
             Transform car = transform.root;
-            transform.parent = null;
-            transform.position = car.position - car.right * 2f;
-            states.curState = CharState.normal;
-            states.rigid.isKinematic = false;
-            states.controllerCollider.enabled = true;
+            DriveVehicle.Place(states, null, car.position - car.right * 2f);
         }
 
         public void ChangeAIState(AIStates s)

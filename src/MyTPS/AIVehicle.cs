@@ -118,23 +118,28 @@ namespace MyTPS
             if (mHealth > 0)
                 return;
             ObjectPooler.instance.SpawnFromPool("Expl", transform.position, Quaternion.identity).GetComponent<ParticleSystem>().Play();
+            // A wreck that no DestroyGameObject clears (not traffic) is removed, as the tank's is;
+            // its occupants are taken off first so that the Destroy does not take them along.
+            bool remove = GetComponent<DestroyGameObject>() == null;
             CarComponents cc = GetComponent<CarComponents>();
-            if (cc != null)
-                foreach (Transform seat in cc.sitPoint)
-                    Kill(seat, fromGG);
             BikeComponents bc = GetComponent<BikeComponents>();
-            if (bc != null)
-                Kill(bc.sitPoint, fromGG);
-            // A wreck that no DestroyGameObject clears (not traffic) is removed, as the tank's is.
-            if (GetComponent<DestroyGameObject>() == null)
+            foreach (Transform seat in cc != null ? cc.sitPoint : new[] { bc != null ? bc.sitPoint : null })
+            {
+                StatesManager sm = Occupant(seat);
+                if (sm == null)
+                    continue;
+                if (remove)
+                    sm.transform.parent = null;
+                if (!sm.states.isDead)
+                    sm.DeathInVehicle(fromGG);
+            }
+            if (remove)
                 Destroy(gameObject);
         }
 
-        static void Kill(Transform seat, bool fromGG)
+        static StatesManager Occupant(Transform seat)
         {
-            StatesManager sm = seat.childCount != 0 ? seat.GetChild(0).GetComponent<StatesManager>() : null;
-            if (sm != null && !sm.states.isDead)
-                sm.DeathInVehicle(fromGG);
+            return seat != null && seat.childCount != 0 ? seat.GetChild(0).GetComponent<StatesManager>() : null;
         }
 
         /// <summary>
@@ -144,8 +149,7 @@ namespace MyTPS
         {
             CarComponents cc = GetComponent<CarComponents>();
             BikeComponents bc = GetComponent<BikeComponents>();
-            Transform seat = cc != null ? cc.sitPoint[0] : bc != null ? bc.sitPoint : null;
-            return seat != null && seat.childCount != 0 ? seat.GetChild(0).GetComponent<StatesManager>() : null;
+            return Occupant(cc != null ? cc.sitPoint[0] : bc != null ? bc.sitPoint : null);
         }
     }
 }

@@ -170,13 +170,7 @@ namespace MyTPS
                 PoliceManager.inst.curPolice++;
             else
                 GameManager.instance.currentHumans++;
-            StatesManager sm = ai.states;
-            sm.curState = CharState.car;
-            sm.rigid.isKinematic = true;
-            sm.controllerCollider.enabled = false;
-            ai.transform.parent = seat;
-            ai.transform.position = seat.position;
-            ai.transform.rotation = seat.rotation;
+            DriveVehicle.Place(ai.states, seat, Vector3.zero);
             return true;
         }
     }

@@ -177,7 +177,7 @@ namespace MyTPS
         /// Seats a character (parented to the seat, collider off, body still) or, with no seat,
         /// stands it at pos.
         /// </summary>
-        static void Place(StatesManager s, Transform seat, Vector3 pos)
+        public static void Place(StatesManager s, Transform seat, Vector3 pos)
         {
             Transform t = s.transform;
             t.parent = seat;

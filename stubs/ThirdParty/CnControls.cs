@@ -49,8 +49,8 @@ namespace CnControls
     /// <summary>On-screen joystick driving two virtual axes.</summary>
     public class SimpleJoystick : MonoBehaviour
     {
-        public string HorizontalAxisName = "Horizontal";
-        public string VerticalAxisName = "Vertical";
+        internal string HorizontalAxisName = "Horizontal";
+        internal string VerticalAxisName = "Vertical";
 
         /// <summary>Lets go of the stick: both of its axes return to 0.</summary>
         public void PointerUpWithoutEvent()

@@ -5,11 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -21,7 +17,7 @@ namespace UnityEngine
     }
 
     /// <summary>Waits in scaled time (stays suspended while timeScale is 0).</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -29,14 +25,14 @@ namespace UnityEngine
     }
 
     /// <summary>Waits in unscaled time.</summary>
-    public sealed class WaitForSecondsRealtime : YieldInstruction
+    public sealed class WaitForSecondsRealtime
     {
         internal readonly float seconds;
 
         public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
@@ -94,13 +90,6 @@ namespace UnityEngine
                 if (!co.routine.MoveNext())
                 {
                     co.done = true;
-                    foreach (Coroutine waiting in routines.ToArray())
-                    {
-                        if (!waiting.done && ReferenceEquals(waiting.wait, co))
-                        {
-                            Advance(waiting);
-                        }
-                    }
                     return;
                 }
                 current = co.routine.Current;
@@ -121,10 +110,6 @@ namespace UnityEngine
             {
                 co.due = realClock + r.seconds;
             }
-            else if (current is IEnumerator inner && !co.done)
-            {
-                co.wait = StartCoroutine(co.owner, inner, null);
-            }
         }
 
         static bool Ready(Coroutine co, bool endOfFrame)
@@ -135,8 +120,6 @@ namespace UnityEngine
             }
             switch (co.wait)
             {
-                case Coroutine inner:
-                    return inner.done;
                 case WWW www:
                     return www.isDone;
                 case WaitForSeconds _:

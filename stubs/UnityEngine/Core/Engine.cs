@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the player loop, lifecycle messages, Unity's serializer, Instantiate, Destroy, Time and scenes.
+// Stand-in for the Unity engine: the player loop, lifecycle messages, Unity's serializer, Instantiate, Destroy, Time, Application and scenes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -258,24 +258,12 @@ namespace UnityEngine
             var key = (type, name, withArg);
             if (!methods.TryGetValue(key, out MethodInfo found))
             {
-                MethodInfo other = null;
                 for (Type t = type; t != null && found == null; t = t.BaseType)
                 {
-                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        int n = m.Name == name && !m.IsGenericMethodDefinition ? m.GetParameters().Length : 9;
-                        if (n == (withArg ? 1 : 0))
-                        {
-                            found = m;
-                            break;
-                        }
-                        if (n <= 1 && other == null)
-                        {
-                            other = m;
-                        }
-                    }
+                    found = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                        m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == (withArg ? 1 : 0));
                 }
-                methods[key] = found = found ?? other;
+                methods[key] = found;
             }
             return found;
         }
@@ -290,7 +278,7 @@ namespace UnityEngine
             }
             try
             {
-                object r = m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
+                object r = m.Invoke(target, arg != null ? new[] { arg } : null);
                 if (r is IEnumerator routine && target is MonoBehaviour mb)
                 {
                     StartCoroutine(mb, routine, null);
@@ -334,11 +322,6 @@ namespace UnityEngine
                 c.go.comps.Remove(c);
                 c.Destroyed = true;
                 StopCoroutines(co => ReferenceEquals(co.owner, c));
-            }
-            else if (o is ScriptableObject)
-            {
-                Send(o, "OnDestroy", null);
-                o.Destroyed = true;
             }
         }
 
@@ -539,16 +522,6 @@ namespace UnityEngine
         /// <summary>Instantiate: clones the whole hierarchy with its field values, remapped inside; Awake/OnEnable run before it returns.</summary>
         internal static T Clone<T>(T original, bool place, Vector3 pos, Quaternion rot, Transform parent) where T : Object
         {
-            if (original is ScriptableObject)
-            {
-                var so = (Object)Activator.CreateInstance(original.GetType(), true);
-                foreach (FieldInfo f in Serialized(original.GetType()))
-                {
-                    f.SetValue(so, Copy(f.GetValue(original), new Dictionary<object, object>(), 0));
-                }
-                so.name = original.name + "(Clone)";
-                return (T)so;
-            }
             GameObject src = original as GameObject ?? (original as Component).go;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             Transform root;
@@ -664,7 +637,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int index) { Load(scenes.FindIndex(s => s.index == index), index.ToString()); }
 
-        public static void LoadScene(string name) { Load(scenes.FindIndex(s => s.name == name), name); }
+        internal static void LoadScene(string name) { Load(scenes.FindIndex(s => s.name == name), name); }
 
         static void Load(int i, string what)
         {

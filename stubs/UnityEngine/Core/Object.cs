@@ -54,14 +54,8 @@ namespace UnityEngine
         /// <summary>First component of type T on an active GameObject (disabled Behaviours included).</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (Component c in Engine.All)
-            {
-                if (c is T t && !c.Destroyed && c.go.activeInHierarchy)
-                {
-                    return t;
-                }
-            }
-            return null;
+            T[] all = FindObjectsOfType<T>();
+            return all.Length > 0 ? all[0] : null;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -159,13 +153,10 @@ namespace UnityEngine
         /// <summary>Starts a (private) parameterless IEnumerator method by name; only these stop by name.</summary>
         public Coroutine StartCoroutine(string methodName)
         {
-            for (System.Type t = GetType(); t != null; t = t.BaseType)
+            MethodInfo m = Engine.Find(GetType(), methodName, false);
+            if (m != null && typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
             {
-                MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
-                if (m != null && typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-                {
-                    return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
-                }
+                return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
             }
             Engine.Log("Coroutine '" + methodName + "' couldn't be started!");
             return null;
@@ -189,7 +180,7 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         /// <summary>A new instance with Unity's serializer defaults; Awake and OnEnable run at once.</summary>
-        public static T CreateInstance<T>() where T : ScriptableObject
+        internal static T CreateInstance<T>() where T : ScriptableObject
         {
             var o = (T)System.Activator.CreateInstance(typeof(T), true);
             Engine.Defaults(o, 0);

@@ -12,13 +12,11 @@ namespace UnityEngine
 
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezeRotation = 112
     }
 
     public enum QueryTriggerInteraction
     {
-        UseGlobal = 0,
         Ignore = 1
     }
 
@@ -78,7 +76,6 @@ namespace UnityEngine
     /// <summary>No gravity, no solver: each physics step moves a non-kinematic body by its velocity (slowed by drag).</summary>
     public class Rigidbody : Component
     {
-        internal float mass = 1f;
         public bool isKinematic;
         public Vector3 velocity;
         public float drag;
@@ -87,12 +84,12 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force) { AddForceAtPosition(force, transform.position, ForceMode.Force); }
 
-        /// <summary>Changes velocity by force/mass (Impulse) or force/mass over one physics step (Force); kinematic bodies ignore it.</summary>
+        /// <summary>Changes velocity (unit mass) by force (Impulse) or by force over one physics step (Force); kinematic bodies ignore it.</summary>
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
         {
             if (!isKinematic)
             {
-                velocity += force * ((mode == ForceMode.Impulse ? 1f : Time.fixedDeltaTime) / mass);
+                velocity += force * (mode == ForceMode.Impulse ? 1f : Time.fixedDeltaTime);
             }
         }
     }
@@ -124,7 +121,7 @@ namespace UnityEngine
         }
     }
 
-    public class BoxCollider : Collider
+    internal class BoxCollider : Collider
     {
         internal Vector3 center;
         internal Vector3 size = Vector3.one;
@@ -135,10 +132,9 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        internal Vector3 center;
         internal float radius = 0.5f;
 
-        internal override Vector3 Center { get { return center; } }
+        internal override Vector3 Center { get { return Vector3.zero; } }
         internal override Vector3 Size { get { return Vector3.one * (radius * 2f); } }
     }
 
@@ -164,8 +160,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>Overlapping pairs of the last step: key → (a, b, trigger pair).</summary>
-        static Dictionary<long, (Collider a, Collider b, bool trigger)> touching = new Dictionary<long, (Collider, Collider, bool)>();
+        /// <summary>Overlapping pairs of the last step (a key per pair of collider ids).</summary>
+        static HashSet<long> touching = new HashSet<long>();
 
         internal static void Forget() { touching.Clear(); }
 
@@ -273,7 +269,7 @@ namespace UnityEngine
             List<Collider> cols = Colliders();
             var boxes = cols.ConvertAll(c => c.bounds);
             var bodies = cols.ConvertAll(Body);
-            var now = new Dictionary<long, (Collider a, Collider b, bool trigger)>();
+            var now = new HashSet<long>();
             var sends = new List<(Collider a, Collider b, string message)>();
             for (int i = 0; i < cols.Count; i++)
             {
@@ -288,15 +284,8 @@ namespace UnityEngine
                     }
                     Collider a = cols[i], b = cols[j];
                     long key = a.id < b.id ? (long)a.id << 32 | (uint)b.id : (long)b.id << 32 | (uint)a.id;
-                    now[key] = (a, b, trigger);
-                    sends.Add((a, b, (trigger ? "OnTrigger" : "OnCollision") + (touching.ContainsKey(key) ? "Stay" : "Enter")));
-                }
-            }
-            foreach (KeyValuePair<long, (Collider a, Collider b, bool trigger)> old in touching)
-            {
-                if (!now.ContainsKey(old.Key) && Live(old.Value.a) && Live(old.Value.b))
-                {
-                    sends.Add((old.Value.a, old.Value.b, old.Value.trigger ? "OnTriggerExit" : "OnCollisionExit"));
+                    now.Add(key);
+                    sends.Add((a, b, (trigger ? "OnTrigger" : "OnCollision") + (touching.Contains(key) ? "Stay" : "Enter")));
                 }
             }
             touching = now;

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
-        internal Quaternion localRotation { get { return lr; } set { lr = value; } }
 
         /// <summary>Degrees in [0,360).</summary>
         public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }

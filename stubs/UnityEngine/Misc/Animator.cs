@@ -65,8 +65,6 @@ namespace UnityEngine
 
         public void SetInteger(int id, int value) { parameters[id] = value; }
 
-        internal int GetInteger(int id) { return (int)GetFloat(id); }
-
         /// <summary>Sets the trigger; it stays set (read with GetBool) as there are no transitions to consume it.</summary>
         public void SetTrigger(int id) { parameters[id] = 1f; }
 

@@ -4,17 +4,13 @@ namespace UnityEngine
     [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : System.Attribute
     {
-        public readonly string header;
-
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : System.Attribute
     {
-        public readonly float height;
-
-        public SpaceAttribute(float height) { this.height = height; }
+        public SpaceAttribute(float height) { }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Field)]
@@ -31,12 +27,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
-    /// <summary>Marks a field as renamed from an older serialized name.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : System.Attribute
+    /// <summary>Unused; it only makes the namespace exist for the `using` in AnalyticsEvent.cs.</summary>
+    internal class FormerlySerializedAsAttribute : System.Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-
-        public string oldName { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Debug (Log prints a line; DrawRay is an editor-only scene-view drawing, so nothing shows here).
+// Stands in for UnityEngine.Debug (Log prints a line; DrawRay is an editor-only scene-view drawing, so nothing shows here) and UnityEngine.Analytics.
 namespace UnityEngine
 {
     public static class Debug

@@ -25,10 +25,10 @@ namespace UnityEngine
                 }
                 foreach (string line in File.ReadAllLines(value))
                 {
-                    string[] p = line.Split('\t');
+                    string[] p = line.Split('\t', 3);
                     if (p.Length == 3 && p[0].Length == 1)
                     {
-                        values[Unescape(p[1])] = new KeyValuePair<char, string>(p[0][0], Unescape(p[2]));
+                        values[p[1]] = new KeyValuePair<char, string>(p[0][0], p[2]);
                     }
                 }
             }
@@ -82,30 +82,9 @@ namespace UnityEngine
             var sb = new StringBuilder();
             foreach (var kv in values)
             {
-                sb.Append(kv.Value.Key).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value.Value)).Append('\n');
+                sb.Append(kv.Value.Key).Append('\t').Append(kv.Key).Append('\t').Append(kv.Value.Value).Append('\n');
             }
             File.WriteAllText(filePath, sb.ToString());
-        }
-
-        static string Escape(string s)
-        {
-            return s.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
-        }
-
-        static string Unescape(string s)
-        {
-            var sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c == '\\' && i + 1 < s.Length)
-                {
-                    c = s[++i];
-                    c = c == 'n' ? '\n' : c == 'r' ? '\r' : c == 't' ? '\t' : c;
-                }
-                sb.Append(c);
-            }
-            return sb.ToString();
         }
     }
 }

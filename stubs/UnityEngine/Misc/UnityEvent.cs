@@ -5,7 +5,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
+    internal delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
     {
@@ -35,7 +35,7 @@ namespace UnityEngine.Events
         /// <summary>Wires a listener as the inspector would (host/scene building).</summary>
         internal void AddPersistent(UnityAction call) { persistent.Add(call); }
 
-        public void Invoke()
+        internal void Invoke()
         {
             foreach (System.Delegate d in Calls())
             {
@@ -44,15 +44,11 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent<T0> : UnityEventBase
+    internal class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
-
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-
         internal void AddPersistent(UnityAction<T0> call) { persistent.Add(call); }
 
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (System.Delegate d in Calls())
             {
