@@ -799,7 +799,7 @@ namespace Host
             a.item = moneyDrop;
             Go("ATMTrigger", atm.transform, new Vector3(0, 0, 1.2f), typeof(ATMTrigger)).Box(new Vector3(1.5f, 2, 1), Up);
 
-            GameObject water = Go("Water", null, new Vector3(0, 2, -80), typeof(Water));
+            GameObject water = Go("Water", null, new Vector3(0, 2, -300), typeof(Water)); // beyond where traffic is cleared
             water.Box(new Vector3(40, 6, 40), new Vector3(0, -3, 0));
             Go("MapBorder_X", null, new Vector3(1510, 0, 0), typeof(MapBlock)).Box(new Vector3(20, 50, 4000)).GetComponent<MapBlock>().X = true;
             Go("MapBorder_Z", null, new Vector3(0, 0, 660), typeof(MapBlock)).Box(new Vector3(4000, 50, 20));

@@ -92,7 +92,7 @@ public class CombatTests
     public void DrowningIsWastedAndRespawnsAtSavePointZero()
     {
         Play.Start(seconds: 2, prefs: () => Saved(1, 30));
-        Do("move Player 0,0,-75");
+        Do("move Player 0,0,-295");
         Wait(0.5f);
         Assert.True(Player.states.isDead);
         Assert.Equal("Wasted", Text("MassiveText"));

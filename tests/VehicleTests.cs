@@ -106,7 +106,8 @@ public class VehicleTests
     public void WaterWrecksAndDrownsAndTheBorderClamps()
     {
         Begin();
-        Do("move Car_1 0,0,-75");
+        Do("move Player 30,0,-295");
+        Do("move Car_1 0,0,-295");
         Wait(0.1f);
         Assert.True(Get<AIVehicle>("Car_1").mHealth <= 0);
         Do("move Player 1520,0,5");
@@ -115,10 +116,10 @@ public class VehicleTests
         Do("move Player 30,0,670");
         Wait(0.1f);
         Assert.Equal(650, Go("Player").transform.position.z, 3);
-        Do("move Player 5,0.6,-75");
+        Do("move Player 5,0.6,-295");
         Wait(0.1f);
         Assert.False(Get<StatesManager>("Player").states.isDead);
-        Do("move Player 5,0,-75");
+        Do("move Player 5,0,-295");
         Wait(0.1f);
         Assert.True(Get<StatesManager>("Player").states.isDead);
     }
