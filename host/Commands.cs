@@ -213,11 +213,10 @@ namespace Host
             {
                 throw new Fail(go.name + " has no button");
             }
-            if (b != null && !b.interactable)
+            if (b != null && !b.Press())
             {
                 return go.name + " is not interactable";
             }
-            b?.onClick.Invoke();
             foreach (IPointerClickHandler x in h)
             {
                 x.OnPointerClick(new PointerEventData());

@@ -173,11 +173,7 @@ namespace Host
             d.myRoot = g;
             d.myBody = sm.activeModel.GetComponent<SkinnedMeshRenderer>();
             d.destroyObject = !pooled;
-            foreach (Type t in extra)
-            {
-                Engine.Add(g, t);
-            }
-            return g;
+            return g.With(extra);
         }
 
         /// <summary>A car (two seats) or bike: tag "Vehicle", AIVehicle, VehicleHit, a body to see.</summary>
@@ -203,11 +199,7 @@ namespace Host
             d.myRoot = g;
             d.myBody = Go("Body", g.transform, default, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
             d.destroyObject = !pooled;
-            foreach (Type t in extra)
-            {
-                Engine.Add(g, t);
-            }
-            return g;
+            return g.With(extra);
         }
 
         static GameObject Helicopter(string name, Vector3 pos)
@@ -244,11 +236,7 @@ namespace Host
         {
             GameObject g = Prefab(name, typeof(ParticleSystem), typeof(Deactivating));
             g.GetComponent<Deactivating>().lifetime = life;
-            foreach (Type t in extra)
-            {
-                Engine.Add(g, t);
-            }
-            return g;
+            return g.With(extra);
         }
 
         void Hud(BloodScreen blood)

@@ -21,6 +21,11 @@ namespace Host
                 g.transform.parent = parent;
             }
             g.transform.localPosition = pos;
+            return g.With(comps);
+        }
+
+        public static GameObject With(this GameObject g, params Type[] comps)
+        {
             foreach (Type t in comps)
             {
                 Engine.Add(g, t);

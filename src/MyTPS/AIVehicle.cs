@@ -143,13 +143,21 @@ namespace MyTPS
         }
 
         /// <summary>
+        /// The car's first seat or the bike's seat; null on neither.
+        /// </summary>
+        public Transform DriverSeat()
+        {
+            CarComponents cc = GetComponent<CarComponents>();
+            BikeComponents bc = GetComponent<BikeComponents>();
+            return cc != null ? cc.sitPoint[0] : bc != null ? bc.sitPoint : null;
+        }
+
+        /// <summary>
         /// Whoever sits in the driver's seat, or null.
         /// </summary>
         StatesManager Driver()
         {
-            CarComponents cc = GetComponent<CarComponents>();
-            BikeComponents bc = GetComponent<BikeComponents>();
-            return Occupant(cc != null ? cc.sitPoint[0] : bc != null ? bc.sitPoint : null);
+            return Occupant(DriverSeat());
         }
     }
 }

@@ -158,9 +158,7 @@ namespace MyTPS
             v.react = false;
             v.mHealth = v.health;
 
-            CarComponents cc = car.GetComponent<CarComponents>();
-            BikeComponents bc = car.GetComponent<BikeComponents>();
-            Transform seat = cc ? cc.sitPoint[0] : bc ? bc.sitPoint : null;
+            Transform seat = v.DriverSeat();
             if (seat == null || seat.childCount != 0)
                 return true;
             AIManager ai = Person(driverKind, seat.position, seat.rotation, attack);

@@ -373,11 +373,18 @@ namespace UnityEngine
             {
                 return g.MakeRect();
             }
+            Component c = Make(g, type);
+            Defaults(c, 0);
+            return c;
+        }
+
+        /// <summary>A new component of the type on g, registered with the loop, fields not yet set.</summary>
+        static Component Make(GameObject g, Type type)
+        {
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = g;
             g.comps.Add(c);
             All.Add(c);
-            Defaults(c, 0);
             return c;
         }
 
@@ -580,11 +587,7 @@ namespace UnityEngine
             {
                 if (!(c is Transform))
                 {
-                    Component x = (Component)Activator.CreateInstance(c.GetType(), true);
-                    x.go = g;
-                    g.comps.Add(x);
-                    All.Add(x);
-                    map[c] = x;
+                    map[c] = Make(g, c.GetType());
                 }
             }
             foreach (Transform k in t.kids)
