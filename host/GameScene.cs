@@ -91,6 +91,7 @@ namespace Host
             Go("Scope", sniper.modelPrefab.transform);
             rpg = Weap(18, "RPG", WeaponType.rocket, 1.5f, 1, 4, 500, 200);
             minigun = Weap(20, "Minigun", WeaponType.heavy, 0.05f, 100, 300, 15, 150);
+            minigun.spread = 30;
             playerRes = Asset<ResourcesManager>("PlayerResources");
             playerRes.all_weapons = new[] { fists, pistol, ak, grenade, flame, sniper, rpg, minigun };
             npcRes = Asset<ResourcesManager>("NpcResources");
@@ -108,7 +109,7 @@ namespace Host
             w.damage = damage;
             w.randomDamage = damage / 10;
             w.range = range;
-            w.spread = 1;
+            w.spread = 10;
             w.modelPrefab = Prefab(name + "Model", typeof(AudioSource), typeof(WeaponHook));
             w.audio.shot = Clip(name + "Shot", 0.3f);
             w.audio.reload = Clip(name + "Reload", 1.5f);
@@ -390,7 +391,7 @@ namespace Host
             pm.ourCar = ourCar = Vehicle("OurCar", default, false, false);
             Crosshair ch = Ui<RectTransform>("Crosshair", gm.TPS_UI.transform).gameObject.Add<Crosshair>();
             ch.cross = ch.GetComponent<RectTransform>();
-            ch.targetSpread = Asset<Vector2Variable>("TargetSpread");
+            ch.targetSpread = player.GetComponent<InputHandler>().targetSpread = Asset<Vector2Variable>("TargetSpread");
             ch.defaultSpread = new Vector2(20, 20);
             Arrow help = Ui<Arrow>("HelpArrow", hud);
             help.upRT = Ui<RectTransform>("HelpArrowUp", hud);

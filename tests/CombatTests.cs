@@ -87,11 +87,11 @@ public class CombatTests
         Assert.True(npc.states.isDead);
     }
 
-    /// <summary>Job 9: drowning on foot: "Wasted", −150, full health saved, back at Resp_0.</summary>
+    /// <summary>Job 9: drowning on foot from part health: "Wasted", −150, full health saved, back at Resp_0.</summary>
     [Fact]
     public void DrowningIsWastedAndRespawnsAtSavePointZero()
     {
-        Play.Start(seconds: 2, prefs: () => Saved(1, 30));
+        Play.Start(seconds: 2, prefs: () => { Saved(1, 30); PlayerPrefs.SetInt("health", 60); });
         Do("move Player 0,0,-295");
         Wait(0.5f);
         Assert.True(Player.states.isDead);

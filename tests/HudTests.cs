@@ -19,11 +19,11 @@ public class HudTests
         return Get<Animator>("WeaponPanel").GetBool(b);
     }
 
-    /// <summary>Job 7: the menu bools toggle, a weapon button equips and closes the menu; ammo text for guns, hidden for fists; bars; crosshair capped and fading.</summary>
+    /// <summary>Job 7: the menu bools toggle, a weapon button equips and closes the menu; ammo text for guns, hidden for fists; bars; crosshair opened by firing, capped and fading.</summary>
     [Fact]
     public void WeaponMenuEquipsAndHudShowsAmmoBarsAndCrosshair()
     {
-        Play.Start(seconds: 1, prefs: () => { Saved(45); PlayerPrefs.SetInt("health", 50); PlayerPrefs.SetInt("armor", 25); });
+        Play.Start(seconds: 1, prefs: () => { Saved(45); PlayerPrefs.SetInt("Weap20", 1); PlayerPrefs.SetInt("Ammo20", 100); PlayerPrefs.SetInt("health", 50); PlayerPrefs.SetInt("armor", 25); });
         Do("tap WeaponMenu");
         Assert.True(Menu("WT"));
         Do("tap Btn_Light");
@@ -45,10 +45,11 @@ public class HudTests
         Assert.Equal(0.125f, Get<Image>("HealthFill").fillAmount, 3);
         Assert.Equal(0.0625f, Get<Image>("ArmorFill").fillAmount, 3);
 
-        Get<Crosshair>("Crosshair").targetSpread.value = new Vector2(500, 300);
-        Wait(0.1f);
-        Assert.InRange(Get<Crosshair>("Crosshair").targetSpread.value.x, 20, 180);
-        Assert.InRange(Get<RectTransform>("Crosshair").sizeDelta.y, 21, 180);
+        Do("tap Weap_Minigun");
+        Wait(0.5f);
+        Fire(1);
+        Assert.InRange(Get<Crosshair>("Crosshair").targetSpread.value.x, 150, 180);
+        Assert.InRange(Get<RectTransform>("Crosshair").sizeDelta.y, 150, 180);
         Wait(6);
         Assert.InRange(Get<RectTransform>("Crosshair").sizeDelta.y, 20, 21);
     }

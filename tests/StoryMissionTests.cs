@@ -107,6 +107,8 @@ public class StoryMissionTests
         Assert.False(Go("DialogePanel").activeSelf);
         Assert.False(Get<NavigationArrow>("NavigationArrow").arrow.gameObject.activeSelf);
         Assert.Equal(0, PlayerManager.inst.saveID);
+        Wait(2.5f);
+        Assert.True(GameManager.instance.helpPanel.activeSelf);
     }
 
     [Fact]
@@ -202,6 +204,7 @@ public class StoryMissionTests
         Assert.True(Pr.missionStop);
         Assert.False(Go("Point_3").activeSelf);
         Assert.Equal(CharState.normal, PlayerManager.inst.player.curState);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -226,6 +229,7 @@ public class StoryMissionTests
         Talk();
         Assert.True(Pr.missionStop);
         Assert.Equal(CharState.normal, PlayerManager.inst.player.curState);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -263,12 +267,13 @@ public class StoryMissionTests
         Talk();
         Assert.False(NavigationArrow.inst.arrow.gameObject.activeSelf);
         Assert.Equal(CharState.normal, PlayerManager.inst.player.curState);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
-    public void Mission7_HelicopterToTheRoof_CutScene_KillTheCop_ThenPoint12()
+    public void Mission7_HelicopterToTheRoof_CutScene_TheHitCopBacksAway_KillHim_ThenPoint12()
     {
-        Play.Start(prefs: () => Guns(18));
+        Play.Start(prefs: () => Guns(1, 18));
         Mission(7);
         Wait(3);
         To("Player", "Mis7Heli(Clone)", 0, 4);
@@ -288,12 +293,16 @@ public class StoryMissionTests
         To("Player", "Mis7Cop(Clone)", 0, -14);
         Run("set CameraRig CameraHandler LookAngle 0");
         Wait(0.5f);
+        Fire("Pistol", 0.2f);
+        Assert.Equal(AIStates.stay, Get<AIManager>("Mis7Cop(Clone)").aiState);
+        Assert.Equal(0.5f, Get<StatesManager>("Mis7Cop(Clone)").inp.moveAmount);
         Fire("RPG", 0.3f);
         Assert.True(Go("Point_12").activeSelf);
         To("Player", "Point_12");
         Talk();
         Assert.False(Go("DialogePanel").activeSelf);
         Assert.False(NavigationArrow.inst.arrow.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

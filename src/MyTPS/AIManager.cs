@@ -195,7 +195,8 @@ namespace MyTPS
 
         /// <summary>
         /// A hit, or a shot by `shooter` within reactionDistance: police and fear or policeReaction
-        /// NPCs, and any that already has a target, shoot back; the rest run away.
+        /// NPCs, and any that already has a target, shoot back; the rest run away, but for mission
+        /// NPCs, which their mission script moves.
         /// </summary>
         public void Reaction(Transform shooter, Transform point, bool shoot, bool getHit)
         {
@@ -212,7 +213,7 @@ namespace MyTPS
                 if (aiState != AIStates.shoot && aiState != AIStates.fight)
                     ChangeAIState(AIStates.shoot);
             }
-            else if (aiState != AIStates.walkAway || !running)
+            else if (!mission && (aiState != AIStates.walkAway || !running))
                 Run();
         }
 

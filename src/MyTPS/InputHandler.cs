@@ -13,6 +13,8 @@ namespace MyTPS
         public float Horizontal;
         // False during scripted walks: the script writes states.inp itself.
         public bool canInput = true;
+        // The crosshair's spread: each round fired opens it by the weapon's spread.
+        public Vector2Variable targetSpread;
 
         // Stamina a second of sprinting takes from the sprint slider.
         const float SprintCost = 0.2f;
@@ -116,7 +118,10 @@ namespace MyTPS
                     states.ShootFlame(t);
                     break;
                 default:
-                    states.ShootWeapon(t);
+                    if (states.ShootWeapon(t))
+                    {
+                        targetSpread.value += Vector2.one * states.curWeapon.w_actual.spread;
+                    }
                     break;
             }
         }

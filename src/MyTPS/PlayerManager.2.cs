@@ -843,7 +843,7 @@ namespace MyTPS
                 // Money and full health are applied and saved before Init reloads from the save,
                 // otherwise Init would restore the old values.
                 TakeMoney(-150);
-                player.TakeHeal(999);
+                player.TakeHeal(player.maxHealth - player.curHealth);
                 Save(false);
                 Init(true, false);
                 GameManager.instance.TeleportPlayer("Resp_0");

@@ -1,6 +1,6 @@
 /*
  * Removes the minimap marker of the scene object named Mission_0_End, hides the guide arrow, sets
- * the player's save ID to 0 and opens the help panel.
+ * the player's save ID to 0, opens the help panel and resumes time.
  */
 using UnityEngine;
 using MyTPS;
@@ -17,6 +17,7 @@ namespace MyTPS.Events
             NavigationArrow.inst.RotateOnOff(null, false);
             PlayerManager.inst.saveID = 0;
             GameManager.instance.StartHelpPanel();
+            Time.timeScale = 1;
         }
     }
 }

@@ -1,5 +1,5 @@
 /*
- * Sets missionStop in Progress and deactivates map point 3 when the dialogue ends.
+ * Sets missionStop in Progress, deactivates map point 3 and resumes time when the dialogue ends.
  */
 using UnityEngine;
 using MyTPS;
@@ -13,6 +13,7 @@ namespace MyTPS.Events
         {
             Progress.inst.missionStop = true;
             GameManager.instance.points[3].SetActive(false);
+            Time.timeScale = 1;
         }
     }
 }

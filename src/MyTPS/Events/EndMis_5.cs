@@ -1,5 +1,5 @@
 /*
- * Sets missionStop in Progress and turns off the guide arrow when the dialogue ends.
+ * Sets missionStop in Progress, turns off the guide arrow and resumes time when the dialogue ends.
  */
 using UnityEngine;
 using MyTPS;
@@ -13,6 +13,7 @@ namespace MyTPS.Events
         {
             Progress.inst.missionStop = true;
             NavigationArrow.inst.RotateOnOff(null, false);
+            Time.timeScale = 1;
         }
     }
 }

@@ -1,5 +1,5 @@
 /*
- * Turns off the guide arrow when the dialogue ends and leaves Progress untouched.
+ * Turns off the guide arrow and resumes time when the dialogue ends; leaves Progress untouched.
  */
 using UnityEngine;
 using MyTPS;
@@ -12,6 +12,7 @@ namespace MyTPS.Events
         public override void Something()
         {
             NavigationArrow.inst.RotateOnOff(null, false);
+            Time.timeScale = 1;
         }
     }
 }

@@ -13,6 +13,7 @@ namespace UnityEngine
         }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+        public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
         /// <summary>Interpolates with t clamped to [0,1].</summary>
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
@@ -22,6 +23,7 @@ namespace UnityEngine
         }
 
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 
         public override string ToString()
         {
