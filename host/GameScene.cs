@@ -55,7 +55,7 @@ namespace Host
             cam.mainCamera = Go("MainCamera", cam.transform, new Vector3(0, 1.5f, -4), typeof(Camera)).GetComponent<Camera>();
             PerLayerCulling culling = cam.mainCamera.gameObject.Add<PerLayerCulling>();
             culling.layerCullInfos = new[] { Cull("Default", 500), Cull("Buildings", 500), Cull("Back", 3000) };
-            Transform arrow = Go("NavArrow", cam.transform, Up * 2.5f).Hidden().transform;
+            Transform arrow = Go("NavArrow", player.transform, Up * 2.5f).Hidden().transform;
             VehicleCamera vcam = Go("VehicleCameraRig", null, default, typeof(VehicleCamera)).GetComponent<VehicleCamera>();
             vcam.enabled = false;
             Go("VehicleCam", vcam.transform, new Vector3(0, 3, -8), typeof(Camera)).GetComponent<Camera>().enabled = false;
@@ -117,8 +117,9 @@ namespace Host
             return w;
         }
 
-        /// <summary>The player or an NPC: collider, body and sounds on the root; child 0 the model
-        /// (Animator, fists, ragdoll, right hand), child 1 the burning effect.</summary>
+        /// <summary>The player or an NPC: collider, body, sounds and Animator (with the punch clips'
+        /// receivers) on the root; child 0 the model (fists, ragdoll), child 1 the right hand that
+        /// the weapons hang under, then the burning effect.</summary>
         static StatesManager Character(string name, Vector3 pos, bool isPlayer, ResourcesManager res, int weapon)
         {
             int layer = isPlayer ? PlayerLayer : NpcLayer;
@@ -129,12 +130,12 @@ namespace Host
             StatesManager sm = g.Add<StatesManager>();
             sm.source = g.Add<AudioSource>();
             GameObject model = Go("Model", g.transform).Tag("Untagged", layer);
-            sm.anim = model.Add<Animator>();
+            sm.anim = g.Add<Animator>();
             sm.activeModel = model;
             model.Add<SkinnedMeshRenderer>();
-            MeleeFight fight = model.Add<MeleeFight>();
-            model.Add<PunchClip>();
-            Go("RightHand", model.transform, new Vector3(0.3f, 1.3f, 0.6f));
+            MeleeFight fight = g.Add<MeleeFight>();
+            g.Add<PunchClip>();
+            Go("RightHand", g.transform, new Vector3(0.3f, 1.3f, 0.6f));
             fight.limbs = new[] { Fist("LeftFist", model, -0.25f), Fist("RightFist", model, 0.25f) };
             GameObject hips = Go("Hips", model.transform, Up);
             hips.Add<Rigidbody>().isKinematic = true;
@@ -375,10 +376,11 @@ namespace Host
             pm.sprintUI.canvasSp = Ui<CanvasGroup>("SprintBar", gm.TPS_UI.transform);
             pm.sprintUI.canvasSp.gameObject.Hidden();
             pm.sprintUI.sliderSp = Slide("SprintSlider", pm.sprintUI.canvasSp.transform, 0, 1, 1);
-            Transform brief = Panel("MissionBrief", canvas).transform;
+            Transform brief = Panel("MissionBrief", canvas, false).transform;
             pm.missionText = Txt("MissionText", brief);
             pm.missionTitle = Txt("MissionTitle", brief);
-            pm.missionBtn = Txt("MissionButton", hud);
+            Btn("MissionStart", brief, () => brief.gameObject.SetActive(false), () => pr.StartMission());
+            pm.missionBtn = Txt("MissionLabel", Btn("MissionButton", hud, pm.NewMissionBrif, () => brief.gameObject.SetActive(true)).transform);
             pm.panelAD = Panel("PanelAD", canvas, false);
             pm.clipMessage = Clip("Message");
             pm.clipWin = Clip("Win", 2);
@@ -707,7 +709,7 @@ namespace Host
             box.Box(Vector3.one, Up * 0.5f, true);
             box.GetComponent<Box>().crash = Clip("Crash", 1);
             c.cargoPrefabs = new[] { box };
-            Btn("CargoAction", hud, c.OnBtnAction);
+            Btn("CargoAction", c.transform, c.OnBtnAction);
         }
 
         /// <summary>The pause/map menu and its panels, the shop's money and the daily gifts.</summary>

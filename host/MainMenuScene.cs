@@ -9,7 +9,8 @@ namespace Host
 {
     /// <summary>
     /// Scene 1, "MainMenu": the settings controls (SettingsMenu) and the menu buttons whose
-    /// CurrentButton moves MenuManager's marker icons onto the pressed one.
+    /// CurrentButton moves MenuManager's marker icons onto the pressed one; PlayButton then loads
+    /// the game.
     /// </summary>
     public static class MainMenuScene
     {
@@ -24,6 +25,10 @@ namespace Host
                 CurrentButton cb = Ui<CurrentButton>(name, canvas);
                 Button b = cb.gameObject.Add<Button>();
                 b.onClick.AddPersistent(() => cb.Current(true));
+                if (name == "PlayButton")
+                {
+                    b.onClick.AddPersistent(() => LoadingManager.LoadScene(0));
+                }
             }
             Transform panel = Panel("SettingsPanel", canvas).transform;
             SettingsMenu sm = Go("SettingsMenu", canvas).Add<SettingsMenu>();

@@ -24,7 +24,7 @@ public class CombatTests
 
     static StatesManager Player => Get<StatesManager>("Player");
 
-    /// <summary>Job 5: held Fire spends ammo, takes an NPC's armour then its life (it runs, then lies as a ragdoll); aimed down, a bike takes hits.</summary>
+    /// <summary>Job 5: held Fire spends ammo, takes an NPC's armour then its life (it runs, then lies as a ragdoll, its gun hidden); aimed down, a bike takes hits.</summary>
     [Fact]
     public void HoldingFireHurtsAnNpcToARagdollAndDamagesABike()
     {
@@ -45,6 +45,8 @@ public class CombatTests
         }
         Assert.True(npc.states.isDead);
         Assert.False(npc.activeModel.GetComponentInChildren<Rigidbody>().isKinematic);
+        Assert.False(npc.curWeapon.m_instance.activeInHierarchy);
+        Assert.True(npc.flameParticle.gameObject.activeInHierarchy);
 
         Do("move Bike_1 0,0,8");
         Do("axis Mouse Y -0.1");

@@ -19,7 +19,7 @@ public class JobMissionTests
         return p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z;
     }
 
-    /// <summary>Job 13: both routes, checkpoint by checkpoint, to the reward, then the point locked with its timer (and not taken while locked).</summary>
+    /// <summary>Job 13: both routes, the arrow's meter from the car, checkpoint by checkpoint, to the reward, then the point locked with its timer (and not taken while locked).</summary>
     [Theory]
     [InlineData(1, 30, 100, 1000)]
     [InlineData(2, 45, -100, 1500)]
@@ -27,6 +27,9 @@ public class JobMissionTests
     {
         Play.Start(seconds: 2, prefs: Saved);
         TakeMission(pointX);
+        Do("move RepeatCar(Clone) " + cpX + ",0,77");
+        Wait(0.5f);
+        Assert.Equal("23 m", Text("NavMeter"));
         for (int i = 0; i < 3; i++)
         {
             Assert.True(Shown("CP" + route + "_" + i));
@@ -137,7 +140,7 @@ public class JobMissionTests
         Assert.Matches(@"^(2:5\d|3:00)$", Text("TheftTimerText"));
     }
 
-    /// <summary>Job 16: the first action picks the cargo up and moves the marker, the second delivers for the distance.</summary>
+    /// <summary>Job 16: the first action picks the cargo up and moves the marker, the second delivers for the distance; the button goes with the job.</summary>
     [Fact]
     public void CargoIsPickedUpAndDeliveredForTheDistance()
     {
@@ -159,6 +162,7 @@ public class JobMissionTests
         Assert.Equal(200 + pay, PlayerManager.inst.money);
         Assert.Equal(200 + pay, PlayerPrefs.GetInt("money", 0));
         Assert.False(Shown("MissionCargo"));
+        Assert.Equal("error: CargoAction is hidden", Do("tap CargoAction"));
     }
 
     /// <summary>A vehicle breaking the box fails the job, which can't be taken again for 30 s.</summary>

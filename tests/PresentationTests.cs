@@ -74,7 +74,7 @@ public class PresentationTests
         Wait(0.5f);
         Assert.Equal("50 m", Text("NavMeter"));
         Do("set Progress Progress currentMission 8");
-        Do("call PlayerManager PlayerManager NewMissionBrif");
+        Do("tap MissionButton");
         Assert.Equal(("Mission #9", "    - Tear Andy out of Thomas's hands."), (Text("MissionTitle"), Text("MissionText")));
     }
 

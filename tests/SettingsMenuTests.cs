@@ -144,7 +144,7 @@ public class SettingsMenuTests
         Assert.Equal(1f, Time.timeScale);
     }
 
-    /// <summary>Job 24: the main menu loads the saved settings into its controls, saves each change, and moves the marker to the pressed button.</summary>
+    /// <summary>Job 24: the main menu loads the saved settings into its controls, saves each change, moves the marker to the pressed button; Play loads the game.</summary>
     [Fact]
     public void MainMenuLoadsAndSavesSettingsAndMovesTheMarker()
     {
@@ -160,5 +160,8 @@ public class SettingsMenuTests
         Assert.Equal(0, QualitySettings.GetQualityLevel());
         Do("tap ShopButton");
         Assert.Equal(Go("ShopButton").transform, Go("TipsMarker").transform.parent);
+        Do("tap PlayButton");
+        Wait(0.1f);
+        Assert.Equal("Game", SceneManager.Current);
     }
 }

@@ -19,10 +19,13 @@ public class StoryMissionTests
         return r;
     }
 
+    /// <summary>The HUD's mission button opens mission n's briefing; its start button closes it and starts the mission.</summary>
     static void Mission(int n)
     {
         Run("set Progress Progress currentMission " + n);
-        Run("call Progress Progress StartMission");
+        Run("tap MissionButton");
+        Run("tap MissionStart");
+        Assert.False(Go("MissionBrief").activeSelf);
     }
 
     /// <summary>Two taps a page: the typed-out first page to the next, the second to the end.</summary>
@@ -377,11 +380,12 @@ public class StoryMissionTests
     [InlineData(9, "Mission #10", "    - Tear Andy out of Thomas's hands.")]
     public void MissionBriefing_TitleCountsFromOne_AndAnUnknownMissionKeepsTheText(int n, string title, string text)
     {
-        Play.Start(seconds: 1);
+        Play.Start(seconds: 1, prefs: Played);
         Run("set Progress Progress currentMission 8");
-        Run("call PlayerManager PlayerManager NewMissionBrif");
+        Run("tap MissionButton");
         Run("set Progress Progress currentMission " + n);
-        Run("call PlayerManager PlayerManager NewMissionBrif");
+        Run("tap MissionButton");
+        Assert.True(Go("MissionBrief").activeSelf);
         Assert.Equal(title, Text("MissionTitle"));
         Assert.Equal(title, Text("MissionButton"));
         Assert.Equal(text, Text("MissionText"));
