@@ -22,10 +22,11 @@ public class FinalPanel : MonoBehaviour, IPointerClickHandler
 	}
 
 	/// <summary>
-	/// Clicks are ignored for 0.3 s after each stage so a single tap cannot skip both.
+	/// Clicks are ignored for 0.3 s after each stage so a single tap cannot skip both. Realtime, as
+	/// the typing, so the panel still closes if timeScale is 0.
 	/// </summary>
 	IEnumerator Wait(bool value){
-		yield return new WaitForSeconds(0.3f);
+		yield return new WaitForSecondsRealtime(0.3f);
 		if(value){
 			touch=true;
 		}else{

@@ -24,11 +24,16 @@ public class Mis6Trig : MonoBehaviour
 
 	public bool destr;
 
+	// Destroy waits for the end of the frame; until then another collider of the same vehicle
+	// must not set the ambush off again.
+	private bool fired;
+
 	private void OnTriggerEnter(Collider other)
 	{
 		// Unlike Mis6Item, the GG tag is checked on the collider itself, not its root.
-		if (other.CompareTag("GG") || (other.transform.root.CompareTag("Vehicle") && other.transform.root.GetComponent<MyTPS.AIVehicle>().vehicleStatus == MyTPS.VehicleStatus.Player))
+		if (!fired && (other.CompareTag("GG") || (other.transform.root.CompareTag("Vehicle") && other.transform.root.GetComponent<MyTPS.AIVehicle>().vehicleStatus == MyTPS.VehicleStatus.Player)))
 		{
+			fired = true;
 			if (destr)
 			{
 				MyTPS.PlayerManager.inst.DestroingObjects(false);

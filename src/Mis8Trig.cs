@@ -21,10 +21,15 @@ public class Mis8Trig : MonoBehaviour
 
 	public bool destr;
 
+	// Destroy waits for the end of the frame; until then another collider of the same vehicle
+	// must not set the ambush off again.
+	private bool fired;
+
 	private void OnTriggerEnter(Collider other)
 	{
-		if (other.CompareTag("GG") || other.transform.root.CompareTag("Vehicle"))
+		if (!fired && (other.CompareTag("GG") || other.transform.root.CompareTag("Vehicle")))
 		{
+			fired = true;
 			if (destr)
 			{
 				MyTPS.PlayerManager.inst.DestroingObjects(false);

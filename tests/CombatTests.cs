@@ -144,7 +144,7 @@ public class CombatTests
         Assert.Equal(healthLeft, npc.curHealth);
     }
 
-    /// <summary>Grenade and rocket blasts: centre damage falling to half at the radius's edge, by distance to each character.</summary>
+    /// <summary>Grenade and rocket blasts: centre damage falling to half at the radius's edge, by distance to each character; a car with two colliders is hit once.</summary>
     [Theory]
     [InlineData("Grenade", 120, 6)]
     [InlineData("TankRocket", 300, 10)]
@@ -154,6 +154,10 @@ public class CombatTests
         StatesManager near = Stand("Walker(Clone)", new Vector3(20, 0, 21));
         StatesManager far = Stand("Citizen(Clone)", new Vector3(24, 0, 20));
         near.curHealth = far.curHealth = 1000;
+        AIVehicle car = Get<AIVehicle>("Car_1");
+        car.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.6f);
+        Do("move Car_1 16,0,20");
+        car.mHealth = 100000;
         GameObject blast = ObjectPooler.instance.SpawnFromPool(pool, new Vector3(20, 0.05f, 20), Quaternion.identity);
         if (blast.GetComponent<Bullet>() != null)
         {
@@ -171,6 +175,7 @@ public class CombatTests
             Assert.Equal(Mathf.RoundToInt(centre * (1 - d / (radius * 2))), 1000 - sm.curHealth);
         }
         Assert.True(near.curHealth < far.curHealth);
+        Assert.Equal(centre * 10, 100000 - car.mHealth);
     }
 
     /// <summary>A reload tops the magazine up from carried ammo, or loads what is left.</summary>

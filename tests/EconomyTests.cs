@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using MyTPS;
 using UnityEngine;
@@ -15,7 +16,7 @@ public class EconomyTests
         Wait(0.6f);
     }
 
-    /// <summary>Job 2: the day's gift is paid, the next day and today saved; day 5 wraps to 1; a second Init the same day keeps the panel hidden.</summary>
+    /// <summary>Job 2: the day's gift is paid, the next day and today saved; day 5 wraps to 1; a second Init the same day, in another language, keeps the panel hidden.</summary>
     [Theory]
     [InlineData(1, 100, 2)]
     [InlineData(5, 1000, 1)]
@@ -25,15 +26,18 @@ public class EconomyTests
         Assert.True(Shown("PanelGifts"));
         Assert.True(Shown("Day" + day + "_Take"));
 
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Do("tap Day" + day + "_Take");
+        CultureInfo.CurrentCulture = culture;
         Wait(2);
         Assert.Equal(money.ToString(), Text("MoneyText"));
         Assert.Equal(money, PlayerPrefs.GetInt("money", 0));
         Assert.Equal(next, PlayerPrefs.GetInt("Day", 0));
-        Assert.Equal(DateTime.Now.ToLongDateString(), PlayerPrefs.GetString("LastGiftDate", ""));
+        Assert.Equal(DateTime.Now.ToString("D", CultureInfo.InvariantCulture), PlayerPrefs.GetString("LastGiftDate", ""));
         Assert.False(Shown("PanelGifts"));
 
-        Do("call DailyGifts DailyGifts Init");
+        Assert.DoesNotContain("error", Do("call DailyGifts DailyGifts Init"));
         Assert.False(Shown("PanelGifts"));
     }
 
@@ -96,13 +100,16 @@ public class EconomyTests
         Assert.Equal("0", Text("MoneyText"));
     }
 
-    /// <summary>Job 4: ammo adds the weapon, armour and health up to their max, a star comes off, money about its value, a save point saves and moves.</summary>
+    /// <summary>Job 4: ammo, reached mid-punch, adds the weapon once, armour and health up to their max, a star comes off, money about its value, a save point saves and moves.</summary>
     [Fact]
     public void PickupsGiveTheirEffectAndSavePointSaves()
     {
         Play.Start(seconds: 1, prefs: () => { Played(); PlayerPrefs.SetInt("health", 90); });
         StatesManager p = Get<StatesManager>("Player");
+        Do("press Fire");
+        Wait(0.15f);
         Walk("-12,0,15");
+        Do("release Fire");
         Assert.True(Shown("Weap_AK47"));
         Walk("-8,0,15");
         Assert.Equal(25, p.curArmor);

@@ -135,6 +135,20 @@ public class PresentationTests
         Assert.True(Progress.inst.finalTrig);
     }
 
+    /// <summary>The final panel, shown while the game is paused, still takes its two taps.</summary>
+    [Fact]
+    public void FinalPanelClosesWhilePaused()
+    {
+        Play.Start(seconds: 0.5f, prefs: Played);
+        Do("tap MapButton");
+        Do("active FinalPanel true");
+        Wait(0.5f);
+        Do("tap FinalText");
+        Wait(0.4f);
+        Do("tap FinalText");
+        Assert.False(Go("FinalPanel").activeSelf);
+    }
+
     /// <summary>Job 28: the builder gives the dictionary it was given, with each parameter; a duplicate key throws.</summary>
     [Fact]
     public void AnalyticsParametersBuildAndRefuseDuplicates()

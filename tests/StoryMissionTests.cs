@@ -164,8 +164,10 @@ public class StoryMissionTests
         Talk();
         Assert.True(Pr.pointMis2);
         Assert.False(PoliceManager.inst.canStars);
-        To("Player", "Mis2TargetPos", 0, -15);
+        To("Player", "Mis2Target(Clone)", 0, -5);
         Wait(4);
+        Assert.Equal(AIStates.shoot, Get<AIManager>("Mis2Target(Clone)").aiState);
+        To("Player", "Mis2TargetPos", 0, -15);
         Fire("Pistol", 3);
         Assert.True(Pr.isDeadMis2);
         Assert.Equal(2, PoliceManager.inst.stars);
@@ -249,7 +251,7 @@ public class StoryMissionTests
         Assert.Equal("Wasted", Text("MassiveText"));
     }
 
-    /// <summary>Mission 5 runs mission 6's script (Progress's `case 5: case 6:`).</summary>
+    /// <summary>Mission 5 runs mission 6's script (Progress's `case 5: case 6:`); the item, reached mid-punch, gives one car.</summary>
     [Theory]
     [InlineData(5)]
     [InlineData(6)]
@@ -261,9 +263,13 @@ public class StoryMissionTests
         Assert.Equal("Mis6Item(Clone)", NavigationArrow.inst.target.name);
         To("Player", "Mis6Ambush");
         Assert.Equal(30f, Get<AIManager>("Mis6Enemy(Clone)").reactionDistance);
+        Run("press Fire");
+        Wait(0.15f);
         To("Player", "Mis6ItemPos");
+        Run("release Fire");
         Assert.True(Go("Point_10").activeSelf);
         Assert.Null(Go("Mis6Item(Clone)"));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AIVehicle>(), v => v.name == "MissionCar(Clone)");
         Near("MissionCar(Clone)", "Mis6CarPos");
         GetIn("MissionCar(Clone)");
         To("MissionCar(Clone)", "Point_10");
@@ -274,15 +280,20 @@ public class StoryMissionTests
     }
 
     [Fact]
-    public void Mission7_HelicopterToTheRoof_CutScene_TheHitCopBacksAway_KillHim_ThenPoint12()
+    public void Mission7_StoppedThenReplayed_HelicopterToTheRoof_CutScene_TheHitCopBacksAway_KillHim_ThenPoint12()
     {
         Play.Start(prefs: () => Guns(1, 18));
+        Mission(7);
+        Wait(3);
+        Run("call Progress Progress StopMission");
+        Run("call Progress Progress MisObjsClear");
         Mission(7);
         Wait(3);
         To("Player", "Mis7Heli(Clone)", 0, 4);
         Run("tap GetInHelic");
         Wait(4);
         Assert.Equal("Fly to the roof next to the hospital", Message);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Item>(), i => i.name == "Mis7Armor(Clone)");
         Assert.True(Go("Point_11").activeSelf);
         To("Mis7Heli(Clone)", "Point_11");
         Assert.True(Pr.mis_7_point);

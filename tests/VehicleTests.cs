@@ -150,7 +150,7 @@ public class VehicleTests
         }
     }
 
-    /// <summary>The tank's barrel stops at +10 and -45 degrees; switching cycles the launchers and only the chosen one fires.</summary>
+    /// <summary>The tank's barrel stops at +10 and -45 degrees; a held switch button moves to the next launcher once, and only the chosen one fires.</summary>
     [Fact]
     public void TankBarrelIsClampedAndWeaponsCycle()
     {
@@ -166,7 +166,7 @@ public class VehicleTests
 
         WeaponLauncher[] l = Get<Tank>("Tank").WeaponLists;
         Do("press SwitchGunTank");
-        Engine.Step();
+        Wait(0.2f);
         Do("release SwitchGunTank");
         Assert.Equal(1, Get<Tank>("Tank").CurrentWeapon);
         Assert.True(l[1].OnActive && !l[0].OnActive);

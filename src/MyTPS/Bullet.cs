@@ -4,6 +4,7 @@
  * for reuse. Fly must be called after each spawn, because exploding clears the flying flag that
  * FixedUpdate needs.
  */
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace MyTPS
@@ -53,6 +54,8 @@ namespace MyTPS
 			var explo = ObjectPooler.instance.SpawnFromPool("Expl", transform.position, Quaternion.identity);
 			explo.GetComponent<ParticleSystem>().Play();
 			var hitColliders = Physics.OverlapSphere(transform.position, bullet.explosionRadius, 1 << 14 | 1 << 10 | 1 << 9);
+			// A vehicle is hit once, however many of its colliders are in range.
+			var hitVehicles = new List<VehicleHit>();
 			foreach (var hit in hitColliders)
 			{
 				//gg chars
@@ -72,8 +75,9 @@ namespace MyTPS
 				}
 				//gg vehicle
 				var hitVeh = hit.transform.root.GetComponent<VehicleHit>();
-				if (hitVeh != null)
+				if (hitVeh != null && !hitVehicles.Contains(hitVeh))
 				{
+					hitVehicles.Add(hitVeh);
 					hitVeh.HitVehicle(bullet.centerDamage * 10, GameManager.instance.player, true);
 				}
 			}

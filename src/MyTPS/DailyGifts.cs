@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.UI;
 using UnityEngine;
 
@@ -33,9 +34,10 @@ namespace MyTPS
             string t = PlayerPrefs.GetString("LastGiftDate", string.Empty);
             // With no stored date, yesterday is assumed so the first gift can be claimed at once.
             DateTime lastGiftTime = DateTime.Now.AddDays(-1);
-            // The date is stored with ToLongDateString, so it parses back with the same culture
-            // and only the date part is meaningful.
-            if (t != string.Empty) lastGiftTime = DateTime.Parse(t);
+            // The date is stored as a long date in the invariant culture, so it parses back whatever
+            // the device's language, and only the date part is meaningful. One that doesn't parse
+            // (saved in another language) reads as long ago.
+            if (t != string.Empty) DateTime.TryParse(t, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastGiftTime);
 
             panelGifts.SetActive(true);
             foreach (DayGift day in dayGifts)
@@ -93,7 +95,7 @@ namespace MyTPS
 
                     // Wraps after day 5, for example day 5 gives 6, which becomes 1.
                     PlayerPrefs.SetInt("Day", day.day + 1 == 6 ? 1 : day.day + 1);
-                    PlayerPrefs.SetString("LastGiftDate", DateTime.Now.ToLongDateString());
+                    PlayerPrefs.SetString("LastGiftDate", DateTime.Now.ToString("D", CultureInfo.InvariantCulture));
 
                     panelGifts.SetActive(false);
                     PlayerManager.inst.Save(true);

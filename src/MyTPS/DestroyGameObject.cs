@@ -68,14 +68,13 @@ namespace MyTPS
             // Cleanup is held off for one second each time the object is enabled, including when
             // it is reused from the pool. Without this delay, an object spawned off screen and out
             // of range could be returned on its first frame.
+            wait = false;
             StartCoroutine(Wait());
         }
 
         IEnumerator Wait()
         {
             yield return new WaitForSeconds(1);
-            // wait is never reset to false in this class. A pooled object that is re-enabled will
-            // therefore pass the gate at once, unless some other code clears wait.
             wait = true;
         }
 

@@ -10,6 +10,9 @@ namespace MyTPS
         public AudioClip clip;
         public bool destroy;
         private float t;
+        // Destroy waits for the end of the frame; until then another collider of the player must
+        // not pick the item up again.
+        private bool taken;
         StatesManager sm;
 
         /// <summary>
@@ -17,7 +20,7 @@ namespace MyTPS
         /// </summary>
         void OnTriggerEnter(Collider other)
         {
-            if (other.transform.root.CompareTag("GG"))
+            if (!taken && other.transform.root.CompareTag("GG"))
             {
                 switch(item)
                 {
@@ -69,6 +72,7 @@ namespace MyTPS
                         break;
                 }
                 AudioManager.inst.InstSource(clip, transform.position);
+                taken = true;
                 Destroy(gameObject);
             }
         }

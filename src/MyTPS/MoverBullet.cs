@@ -4,6 +4,7 @@
  * returns itself to the pool by deactivating. Speed is imposed on every physics step, so the
  * object needs no launch force to fly.
  */
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace MyTPS
@@ -50,6 +51,7 @@ namespace MyTPS
             // Characters and vehicles are gathered with a fixed layer mask; the physics push below
             // uses layer 10 only.
             var hitColliders = Physics.OverlapSphere(transform.position, DamageRadius, 16896);
+            var hitVehicles = new List<VehicleHit>();
             foreach (var hitCollider in hitColliders)
             {
                 var health = hitCollider.GetComponent<StatesManager>();
@@ -62,11 +64,12 @@ namespace MyTPS
                     var damage = bulDamage * (1 - dis / (DamageRadius * 2));
                     health.ExplosionHit(damage, true, true);
                 }
-                // Vehicles take a flat bulDamage × 10 with no falloff, once for each of their
-                // colliders found in range.
+                // Vehicles take a flat bulDamage × 10 with no falloff, once however many of their
+                // colliders are found in range.
                 var hitVeh = hitCollider.transform.root.GetComponent<VehicleHit>();
-                if (hitVeh != null)
+                if (hitVeh != null && !hitVehicles.Contains(hitVeh))
                 {
+                    hitVehicles.Add(hitVeh);
                     hitVeh.HitVehicle(bulDamage * 10, GameManager.instance.player, true);
                 }
             }

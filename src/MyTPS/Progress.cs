@@ -107,11 +107,10 @@ namespace MyTPS {
             missionStop = true;
             NavigationArrow.inst.RotateOnOff (null, false);
             if (currentMission == 7) {
-                // The listener is removed only when the button has other than exactly one
-                // persistent (inspector) listener. InHeli also removes itself once the helicopter
-                // has been boarded.
-                if (GameManager.instance.getInHelic.GetComponent<Button> ().onClick.GetPersistentEventCount () != 1)
-                    GameManager.instance.getInHelic.GetComponent<Button> ().onClick.RemoveListener (InHeli);
+                // Removes the listener that mission 7 added at runtime; the button's persistent
+                // (inspector) listeners stay. InHeli also removes itself once the helicopter has
+                // been boarded.
+                GameManager.instance.getInHelic.GetComponent<Button> ().onClick.RemoveListener (InHeli);
             }
             if (currentMission == 8) {
                 stopSecondIsland.SetActive (true);
@@ -182,6 +181,7 @@ namespace MyTPS {
 
                     missionOn = true; //Квест включен
                     tireSuc = 0;
+                    hits = 0;
 
                     takePist = false;
                     takeAK = false;

@@ -732,6 +732,10 @@ namespace MyTPS {
             if (godMod && realExpl) {
                 return;
             }
+            // As in GetHit, a dead character takes no more damage.
+            if (states.isDead) {
+                return;
+            }
             int fDam = Mathf.RoundToInt(damage);
             if (curArmor != 0) {
                 //Firstly take from armor

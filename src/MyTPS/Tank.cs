@@ -1,8 +1,8 @@
 /*
  * Runs a drivable tank. It moves and turns the hull by setting the transform directly, rotates a
  * turret and a clamped gun barrel, and cycles and fires a list of launchers. It tracks damage
- * until it swaps itself for a detached wreck. A controller feeds Move, Aim, FireWeapon and
- * SwitchWeapon every frame, and damage arrives through HitVehicle.
+ * until it swaps itself for a detached wreck. A controller feeds Move, Aim and FireWeapon every
+ * frame and SwitchWeapon on each press, and damage arrives through HitVehicle.
  */
 using UnityEngine;
 

@@ -21,9 +21,9 @@ namespace MyTPS
 			{
 				FireWeapon();
 			}
-			// GetButton is true on every held frame, so holding the key switches weapon on each
-			// frame.
-			if (CnInputManager.GetButton("SwitchGunTank"))
+			// GetButtonDown is true only on the frame of the press, so holding the key switches
+			// weapon once.
+			if (CnInputManager.GetButtonDown("SwitchGunTank"))
 			{
 				SwitchGun();
 			}

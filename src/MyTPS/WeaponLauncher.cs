@@ -32,9 +32,9 @@ namespace MyTPS
         public void Shoot()
         {
             // nextFireTime is set to now and then raised by FireRate below, so the next shot needs
-            // Time.time above now plus twice FireRate. With FireRate 0.1, a shot at 1.0 allows the
-            // next one after 1.2.
-            if (Time.time > nextFireTime + FireRate)
+            // Time.time above now plus FireRate. With FireRate 0.1, a shot at 1.0 allows the next
+            // one after 1.1.
+            if (Time.time > nextFireTime)
             {
                 nextFireTime = Time.time;
                 if (shake)

@@ -64,7 +64,9 @@ namespace MyTPS.Missions
 		private IEnumerator Moving()
 		{
 			yield return new WaitForSeconds(4f);
-			ai.ChangeAIState(AIStates.stay);
+			// A target that has already turned to shoot keeps shooting.
+			if (!shoot)
+				ai.ChangeAIState(AIStates.stay);
 		}
 	}
 }

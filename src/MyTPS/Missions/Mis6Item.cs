@@ -12,6 +12,10 @@ namespace MyTPS.Missions
 	{
 		public AudioClip clip;
 
+		// Destroy waits for the end of the frame; until then another collider of the player must
+		// not pick the item up again.
+		private bool taken;
+
 		private void OnDestroy()
 		{
 			Minimap.inst.RemoveObject(base.transform);
@@ -19,8 +23,9 @@ namespace MyTPS.Missions
 
 		private void OnTriggerEnter(Collider other)
 		{
-			if (other.transform.root.CompareTag("GG"))
+			if (!taken && other.transform.root.CompareTag("GG"))
 			{
+				taken = true;
 				GameManager.instance.points[10].SetActive(true);
 				Minimap.inst.AddObject(GameManager.instance.points[10].transform, 1);
 				AudioManager.inst.InstSource(clip, base.transform.position);
