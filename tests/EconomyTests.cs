@@ -100,7 +100,7 @@ public class EconomyTests
         Assert.Equal("0", Text("MoneyText"));
     }
 
-    /// <summary>Job 4: ammo, reached mid-punch, adds the weapon once, armour and health up to their max, a star comes off, money about its value, a save point saves and moves.</summary>
+    /// <summary>Job 4: a pickup reached mid-punch is taken once; ammo adds the weapon, armour and health up to their max, a star comes off, money about its value, a save point saves and moves.</summary>
     [Fact]
     public void PickupsGiveTheirEffectAndSavePointSaves()
     {
