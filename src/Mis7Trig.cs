@@ -8,7 +8,7 @@ public class Mis7Trig : MonoBehaviour
 {
 	private void OnTriggerEnter(Collider other)
 	{
-		if ((bool)other.GetComponent<MyTPS.AIManager>())
+		if (other.GetComponent<MyTPS.AIManager>())
 		{
 			MyTPS.PlayerManager.inst.Death();
 			Destroy(base.gameObject);

@@ -16,7 +16,7 @@ namespace MyTPS
 		{
 			// The root must be tagged Vehicle, carry an AIVehicle and have Player status. Missions
 			// other than the two car-point ones are ignored.
-			if (other.transform.root.CompareTag("Vehicle") && (bool)other.transform.root.GetComponent<AIVehicle>() && other.transform.root.GetComponent<AIVehicle>().vehicleStatus == VehicleStatus.Player)
+			if (other.transform.root.CompareTag("Vehicle") && other.transform.root.GetComponent<AIVehicle>() && other.transform.root.GetComponent<AIVehicle>().vehicleStatus == VehicleStatus.Player)
 			{
 				if (mis == RepeatMissions.CarPoints_1)
 				{

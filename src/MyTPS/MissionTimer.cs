@@ -69,7 +69,7 @@ namespace MyTPS
 				timer -= Time.deltaTime;
 				// Minutes and seconds from the remaining time, with seconds padded to two digits,
 				// e.g. 65.3 gives "1:05" and 130.9 gives "2:10".
-				textTimer.text = ((int)timer / 60).ToString() + ":" + ((double)(timer % 60f) < 10.0 ? ("0" + ((int)(timer % 60f)).ToString()) : ((int)(timer % 60f)).ToString());
+				textTimer.text = ((int)timer / 60).ToString() + ":" + (timer % 60f < 10f ? ("0" + ((int)(timer % 60f)).ToString()) : ((int)(timer % 60f)).ToString());
 			}
 		}
 	}

@@ -73,8 +73,8 @@ namespace MyTPS
             }
             // The Cloth value indexes skines directly, so it must stay below skines.Length.
             smr.sharedMaterial = skines[PlayerPrefs.GetInt("Cloth", 0)];
-            noAD = PlayerPrefs.GetInt("NOAD", 0) == 0 ? false : true;
-            player.godMod = PlayerPrefs.GetInt("GodMod", 0) == 0 ? false : true;
+            noAD = PlayerPrefs.GetInt("NOAD", 0) != 0;
+            player.godMod = PlayerPrefs.GetInt("GodMod", 0) != 0;
             if (!mission)
             {
                 player.maxHealth = PlayerPrefs.GetInt("healthMax", 100);
@@ -106,12 +106,12 @@ namespace MyTPS
             {
                 if (mission)
                 {
-                    weapons[i].have = PlayerPrefs.GetInt("M_Weap" + weapons[i].ID.ToString(), 0) == 0 ? false : true;
+                    weapons[i].have = PlayerPrefs.GetInt("M_Weap" + weapons[i].ID.ToString(), 0) != 0;
                     weapons[i].ammo = PlayerPrefs.GetInt("M_Ammo" + weapons[i].ID.ToString(), 0);
                 }
                 else
                 {
-                    weapons[i].have = PlayerPrefs.GetInt("Weap" + weapons[i].ID.ToString(), 0) == 0 ? false : true;
+                    weapons[i].have = PlayerPrefs.GetInt("Weap" + weapons[i].ID.ToString(), 0) != 0;
                     weapons[i].ammo = PlayerPrefs.GetInt("Ammo" + weapons[i].ID.ToString(), 0);
                 }
 

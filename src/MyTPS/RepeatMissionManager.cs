@@ -225,7 +225,7 @@ namespace MyTPS
             
             // The car is spawned at carPos and recorded for later cleanup, and the player is put
             // straight into it.
-            go = Instantiate(car, carPos.position, carPos.rotation) as GameObject;
+            go = Instantiate(car, carPos.position, carPos.rotation);
             missionObjects.Add(go);
             FindObjectOfType<DriveVehicle>().FastIn(DriveVehicle.Vehicle.Car, go);
             // Normal time is restored so that the scaled waits below and the countdown in Update

@@ -247,7 +247,7 @@ namespace MyTPS
 		/// </summary>
 		public void SaveChange()
 		{
-			GraphLevel((int)graph.value);
+			GraphLevel(graph.value);
 			RenderDistance(rend.value);
 			TrafficVehicle(vehTraf.value);
 			TrafficPeople(humTraf.value);

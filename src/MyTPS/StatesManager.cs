@@ -396,7 +396,7 @@ namespace MyTPS {
         /// </summary>
         public void CreateRuntimeWeapon() {
             foreach (Weapon w in r_manager.all_weapons) {//Access to all weapons
-                GameObject go = Instantiate(w.modelPrefab) as GameObject;//Instantiate model
+                GameObject go = Instantiate(w.modelPrefab);//Instantiate model
                 runtime.WeaponToRuntimeWeapon(w, go, this.anim);
             }
         }
@@ -502,7 +502,7 @@ namespace MyTPS {
                 }
             }
             else {//если нет топлива - перезаряд
-                Reload(); ;
+                Reload();
             }
 
 
@@ -693,7 +693,7 @@ namespace MyTPS {
                 if (curArmor != 0) {
                     //Вычитание здоровье
                     if (curArmor >= fDam) {
-                        curArmor -= fDam; ;
+                        curArmor -= fDam;
                         fDam = 0;
                     }
                     else {
@@ -740,7 +740,7 @@ namespace MyTPS {
             if (curArmor != 0) {
                 //Firstly take from armor
                 if (curArmor >= fDam) {
-                    curArmor -= fDam;;
+                    curArmor -= fDam;
                     fDam = 0;
                 }
                 else {

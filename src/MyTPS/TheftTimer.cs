@@ -41,11 +41,11 @@ namespace MyTPS
 		/// </summary>
 		private IEnumerator SellCarIE(bool car, GameObject carObj)
 		{
-			if ((bool)SocialInstance.Instance)
+			if (SocialInstance.Instance)
 			{
 				SocialInstance.Instance.ReportScore("LEADERBOARD_ID_PLACEHOLDER", 1L);
 			}
-			if ((bool)SocialInstance.Instance)
+			if (SocialInstance.Instance)
 			{
 				SocialInstance.Instance.UnlockAchievement("ACHIEVEMENT_ID_PLACEHOLDER");
 			}
@@ -88,7 +88,7 @@ namespace MyTPS
 			{
 				timer -= Time.deltaTime;
 				// Same format as the mission timer: 180 shows "3:00" and 125.7 shows "2:05".
-				textTimer.text = ((int)timer / 60).ToString() + ":" + ((double)(timer % 60f) < 10.0 ? ("0" + ((int)(timer % 60f)).ToString()) : ((int)(timer % 60f)).ToString());
+				textTimer.text = ((int)timer / 60).ToString() + ":" + (timer % 60f < 10f ? ("0" + ((int)(timer % 60f)).ToString()) : ((int)(timer % 60f)).ToString());
 			}
 		}
 

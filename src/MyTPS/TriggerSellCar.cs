@@ -12,13 +12,13 @@ namespace MyTPS
 
 		private void OnTriggerEnter(Collider other)
 		{
-			if (other.transform.root.CompareTag("Vehicle") && (bool)other.transform.root.GetComponent<AIVehicle>() && other.transform.root.GetComponent<AIVehicle>().vehicleStatus == VehicleStatus.Player)
+			if (other.transform.root.CompareTag("Vehicle") && other.transform.root.GetComponent<AIVehicle>() && other.transform.root.GetComponent<AIVehicle>().vehicleStatus == VehicleStatus.Player)
 			{
-				if ((bool)other.transform.root.GetComponent<CarComponents>())
+				if (other.transform.root.GetComponent<CarComponents>())
 				{
 					tt.SellCar(true, other.transform.root.gameObject);
 				}
-				if ((bool)other.transform.root.GetComponent<BikeComponents>())
+				if (other.transform.root.GetComponent<BikeComponents>())
 				{
 					tt.SellCar(false, other.transform.root.gameObject);
 				}

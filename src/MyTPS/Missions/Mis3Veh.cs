@@ -23,7 +23,7 @@ namespace MyTPS.Missions
 
 		private void OnDestroy()
 		{
-			if ((Object)GameManager.instance.player.parent == (Object)null && !Progress.inst.missionStop)
+			if (GameManager.instance.player.parent == null && !Progress.inst.missionStop)
 			{
 				PlayerManager.inst.Death();
 			}

@@ -76,11 +76,11 @@ namespace MyTPS.Missions
 					map = true;
 					Minimap.inst.AddObject(base.transform, 0);
 				}
-				if ((bool)Progress.inst.missionObjects[1])
+				if (Progress.inst.missionObjects[1])
 				{
 					Progress.inst.missionObjects[1].GetComponent<Mis4Trgts>().Shooter();
 				}
-				if ((bool)Progress.inst.missionObjects[2])
+				if (Progress.inst.missionObjects[2])
 				{
 					Progress.inst.missionObjects[2].GetComponent<Mis4Trgts>().Shooter();
 				}

@@ -22,7 +22,7 @@ namespace MyTPS.Missions
 		private void OnDestroy()
 		{
 			Minimap.inst.RemoveObject(base.transform);
-			if ((Object)GameManager.instance.player.parent == (Object)null && !Progress.inst.missionStop)
+			if (GameManager.instance.player.parent == null && !Progress.inst.missionStop)
 			{
 				PlayerManager.inst.Death();
 			}

@@ -23,7 +23,7 @@ namespace MyTPS.Missions
 		{
 			Minimap.inst.RemoveObject(base.transform);
 			GameManager.instance.outVeh.SetActive(true);
-			if ((Object)GameManager.instance.player.parent == (Object)null && !Progress.inst.missionStop)
+			if (GameManager.instance.player.parent == null && !Progress.inst.missionStop)
 			{
 				PlayerManager.inst.Death();
 			}

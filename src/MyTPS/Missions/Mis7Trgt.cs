@@ -45,7 +45,7 @@ namespace MyTPS.Missions
 			// equality, so they are skipped.
 			for (int i = 0; i < Progress.inst.missionObjects.Count; i++)
 			{
-				if (Progress.inst.missionObjects[i] != null && (bool)Progress.inst.missionObjects[i].GetComponent<Mis7Trgt>())
+				if (Progress.inst.missionObjects[i] != null && Progress.inst.missionObjects[i].GetComponent<Mis7Trgt>())
 				{
 					Progress.inst.missionObjects[i].GetComponent<Mis7Trgt>().Reaction();
 				}
