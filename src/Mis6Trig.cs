@@ -39,17 +39,17 @@ public class Mis6Trig : MonoBehaviour
 				MyTPS.PlayerManager.inst.DestroingObjects(false);
 				MyTPS.CreateAI.inst.CreateObjects(false);
 			}
-			GameObject gameObject;
+			GameObject spawned;
 			foreach (PointSettnigs enemy in enemies)
 			{
 				// Enemies are parented to the trigger's parent, so they outlive the trigger once
 				// it is destroyed.
-				gameObject = Instantiate(enemy.prefabTarg, MyTPS.Progress.inst.spawnPointsMis6[enemy.idPoint].position, MyTPS.Progress.inst.spawnPointsMis6[enemy.idPoint].rotation, base.transform.parent);
-				gameObject.GetComponent<MyTPS.AIManager>().reactionDistance = enemy.reactDistance;
-				gameObject.GetComponent<MyTPS.AIManager>().InitMission(false, null);
-				MyTPS.Minimap.inst.AddObject(gameObject.transform, 0);
+				spawned = Instantiate(enemy.prefabTarg, MyTPS.Progress.inst.spawnPointsMis6[enemy.idPoint].position, MyTPS.Progress.inst.spawnPointsMis6[enemy.idPoint].rotation, transform.parent);
+				spawned.GetComponent<MyTPS.AIManager>().reactionDistance = enemy.reactDistance;
+				spawned.GetComponent<MyTPS.AIManager>().InitMission(false, null);
+				MyTPS.Minimap.inst.AddObject(spawned.transform, 0);
 			}
-			Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }

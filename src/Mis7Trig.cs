@@ -11,7 +11,7 @@ public class Mis7Trig : MonoBehaviour
 		if (other.GetComponent<MyTPS.AIManager>())
 		{
 			MyTPS.PlayerManager.inst.Death();
-			Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }

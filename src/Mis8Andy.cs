@@ -7,11 +7,11 @@ public class Mis8Andy : MonoBehaviour
 {
 	private void OnDestroy()
 	{
-		MyTPS.Minimap.inst.RemoveObject(base.transform);
+		MyTPS.Minimap.inst.RemoveObject(transform);
 	}
 
 	private void Start()
 	{
-		MyTPS.Minimap.inst.AddObject(base.transform, 1);
+		MyTPS.Minimap.inst.AddObject(transform, 1);
 	}
 }

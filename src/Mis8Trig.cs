@@ -35,17 +35,17 @@ public class Mis8Trig : MonoBehaviour
 				MyTPS.PlayerManager.inst.DestroingObjects(false);
 				MyTPS.CreateAI.inst.CreateObjects(false);
 			}
-			GameObject gameObject;
+			GameObject spawned;
 			foreach (PointSettnigs enemy in enemies)
 			{
 				// The integer Random.Range excludes its upper bound, so any prefab can be picked.
 				// prefabTarg must have at least one element.
-				gameObject = Instantiate(prefabTarg[Random.Range(0, prefabTarg.Length)], MyTPS.Progress.inst.spawnPointsMis8[enemy.idPoint].position, MyTPS.Progress.inst.spawnPointsMis8[enemy.idPoint].rotation, base.transform.parent);
-				gameObject.GetComponent<MyTPS.AIManager>().reactionDistance = enemy.reactDistance;
-				gameObject.GetComponent<MyTPS.AIManager>().InitMission(false, null);
-				MyTPS.Minimap.inst.AddObject(gameObject.transform, 0);
+				spawned = Instantiate(prefabTarg[Random.Range(0, prefabTarg.Length)], MyTPS.Progress.inst.spawnPointsMis8[enemy.idPoint].position, MyTPS.Progress.inst.spawnPointsMis8[enemy.idPoint].rotation, transform.parent);
+				spawned.GetComponent<MyTPS.AIManager>().reactionDistance = enemy.reactDistance;
+				spawned.GetComponent<MyTPS.AIManager>().InitMission(false, null);
+				MyTPS.Minimap.inst.AddObject(spawned.transform, 0);
 			}
-			Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }

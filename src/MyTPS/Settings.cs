@@ -76,8 +76,7 @@ namespace MyTPS
 		public void Init()
 		{
 			renderCity = new List<MeshRenderer>();
-			MeshRenderer[] componentsInChildren = city.GetComponentsInChildren<MeshRenderer>();
-			foreach (MeshRenderer item in componentsInChildren)
+			foreach (MeshRenderer item in city.GetComponentsInChildren<MeshRenderer>())
 			{
 				renderCity.Add(item);
 			}
@@ -88,8 +87,7 @@ namespace MyTPS
 			GameManager.instance.maxHumans = PlayerPrefs.GetInt("TrP", 20);
 			humTraf.value = GameManager.instance.maxHumans;
 			rend.value = PlayerPrefs.GetFloat("Rend", 500f);
-			PerLayerCulling.LayerCullInfo[] array = cam.layerCullInfos;
-			foreach (PerLayerCulling.LayerCullInfo layerCullInfo in array)
+			foreach (PerLayerCulling.LayerCullInfo layerCullInfo in cam.layerCullInfos)
 			{
 				// The layer named "Back" keeps its own cull distance; every other layer uses the
 				// render distance.
@@ -101,23 +99,23 @@ namespace MyTPS
 			QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("Graph", 1));
 			graph.value = PlayerPrefs.GetInt("Graph", 1);
 			sun.shadowResolution = LightShadowResolution.FromQualitySettings;
-			foreach (MeshRenderer item2 in renderCity)
+			foreach (MeshRenderer item in renderCity)
 			{
 				// Levels 0 and 1 turn city shadows off, levels 2 and 3 turn them on, and any other
 				// value leaves each renderer as it is.
 				switch (PlayerPrefs.GetInt("Graph", 1))
 				{
 				case 0:
-					item2.shadowCastingMode = ShadowCastingMode.Off;
+					item.shadowCastingMode = ShadowCastingMode.Off;
 					break;
 				case 1:
-					item2.shadowCastingMode = ShadowCastingMode.Off;
+					item.shadowCastingMode = ShadowCastingMode.Off;
 					break;
 				case 2:
-					item2.shadowCastingMode = ShadowCastingMode.On;
+					item.shadowCastingMode = ShadowCastingMode.On;
 					break;
 				case 3:
-					item2.shadowCastingMode = ShadowCastingMode.On;
+					item.shadowCastingMode = ShadowCastingMode.On;
 					break;
 				}
 			}
@@ -172,8 +170,7 @@ namespace MyTPS
 
 		public void RenderDistance(float f)
 		{
-			PerLayerCulling.LayerCullInfo[] array = cam.layerCullInfos;
-			foreach (PerLayerCulling.LayerCullInfo layerCullInfo in array)
+			foreach (PerLayerCulling.LayerCullInfo layerCullInfo in cam.layerCullInfos)
 			{
 				if (layerCullInfo.layerName != "Back")
 				{

@@ -16,14 +16,14 @@ namespace MyTPS.Missions
 
 		private void OnDestroy()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 		}
 
 		private void Start()
 		{
 			ai = GetComponent<AIManager>();
 			ai.states.inp.moveAmount = 0.3f;
-			ai.states.inp.moveDirection = base.transform.forward;
+			ai.states.inp.moveDirection = transform.forward;
 			GetComponent<StatesManager>().deathEvent += OnDead;
 			GetComponent<StatesManager>().hitEvent += Hit;
 			StartCoroutine(Moving());
@@ -33,7 +33,7 @@ namespace MyTPS.Missions
 		{
 			// The squared distance threshold of 36 means within 6 units. The shoot flag makes the
 			// switch to shooting happen only once.
-			if (!shoot && (GameManager.instance.player.position - base.transform.position).sqrMagnitude < 36f)
+			if (!shoot && (GameManager.instance.player.position - transform.position).sqrMagnitude < 36f)
 			{
 				shoot = true;
 				ai.target = GameManager.instance.player;
@@ -56,7 +56,7 @@ namespace MyTPS.Missions
 
 		private void OnDead()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 			NavigationArrow.inst.RotateOnOff(null, false);
 			Progress.inst.isDeadMis2 = true;
 		}

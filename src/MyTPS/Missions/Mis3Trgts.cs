@@ -20,12 +20,12 @@ namespace MyTPS.Missions
 
 		private void OnDestroy()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 		}
 
 		private void OnDead()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 		}
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace MyTPS.Missions
 		public void Moving()
 		{
 			ai.states.inp.moveAmount = 0.3f;
-			ai.states.inp.moveDirection = base.transform.forward;
+			ai.states.inp.moveDirection = transform.forward;
 			StartCoroutine(MovingIE());
 		}
 

@@ -28,7 +28,7 @@ namespace MyTPS.Missions
 
 		private void OnDead()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace MyTPS.Missions
 				if (!map)
 				{
 					map = true;
-					Minimap.inst.AddObject(base.transform, 0);
+					Minimap.inst.AddObject(transform, 0);
 				}
 				punch = true;
 			}
@@ -74,7 +74,7 @@ namespace MyTPS.Missions
 				if (!map)
 				{
 					map = true;
-					Minimap.inst.AddObject(base.transform, 0);
+					Minimap.inst.AddObject(transform, 0);
 				}
 				if (Progress.inst.missionObjects[1])
 				{

@@ -21,7 +21,7 @@ namespace MyTPS.Missions
 
 		private void OnDestroy()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 			if (GameManager.instance.player.parent == null && !Progress.inst.missionStop)
 			{
 				PlayerManager.inst.Death();
@@ -33,7 +33,7 @@ namespace MyTPS.Missions
 			if (!remove && aiv.vehicleStatus == VehicleStatus.Player)
 			{
 				remove = true;
-				Minimap.inst.RemoveObject(base.transform);
+				Minimap.inst.RemoveObject(transform);
 				GameManager.instance.points[5].SetActive(true);
 				Minimap.inst.AddObject(GameManager.instance.points[5].transform, 1);
 				NavigationArrow.inst.target = GameManager.instance.points[5].transform;

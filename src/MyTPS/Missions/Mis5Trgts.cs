@@ -20,12 +20,12 @@ namespace MyTPS.Missions
 
 		private void OnDestroy()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 		}
 
 		private void OnDead()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 		}
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace MyTPS.Missions
 		public void Moving(float t = 2f)
 		{
 			ai.states.inp.moveAmount = 0.3f;
-			ai.states.inp.moveDirection = base.transform.forward;
+			ai.states.inp.moveDirection = transform.forward;
 			StartCoroutine(MovingIE(t));
 		}
 
@@ -46,7 +46,7 @@ namespace MyTPS.Missions
 
 		public void Agression()
 		{
-			Minimap.inst.AddObject(base.transform, 0);
+			Minimap.inst.AddObject(transform, 0);
 			ai.fear = true;
 			ai.target = GameManager.instance.player;
 			ai.ChangeAIState(AIStates.shoot);

@@ -21,7 +21,7 @@ namespace MyTPS.Missions
 
 		private void OnDestroy()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 			GameManager.instance.outVeh.SetActive(true);
 			if (GameManager.instance.player.parent == null && !Progress.inst.missionStop)
 			{

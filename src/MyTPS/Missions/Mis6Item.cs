@@ -18,7 +18,7 @@ namespace MyTPS.Missions
 
 		private void OnDestroy()
 		{
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 		}
 
 		private void OnTriggerEnter(Collider other)
@@ -28,11 +28,11 @@ namespace MyTPS.Missions
 				taken = true;
 				GameManager.instance.points[10].SetActive(true);
 				Minimap.inst.AddObject(GameManager.instance.points[10].transform, 1);
-				AudioManager.inst.InstSource(clip, base.transform.position);
+				AudioManager.inst.InstSource(clip, transform.position);
 				CreateAI.inst.CreateObjects(true);
 				Progress.inst.missionObjects.Add(Object.Instantiate(Progress.inst.veh_mis_0, Progress.inst.vehPosMis6.position, Progress.inst.vehPosMis6.rotation));
 				NavigationArrow.inst.target = GameManager.instance.points[10].transform;
-				Object.Destroy(base.gameObject);
+				Object.Destroy(gameObject);
 			}
 		}
 	}

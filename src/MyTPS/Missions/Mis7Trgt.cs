@@ -30,7 +30,7 @@ namespace MyTPS.Missions
 		private void OnDead()
 		{
 			dead = true;
-			Minimap.inst.RemoveObject(base.transform);
+			Minimap.inst.RemoveObject(transform);
 			if (trgt)
 			{
 				GameManager.instance.points[12].SetActive(true);
@@ -78,12 +78,12 @@ namespace MyTPS.Missions
 			if (back)
 			{
 				aim.states.inp.moveAmount = 0.5f;
-				aim.states.inp.moveDirection = -base.transform.forward;
+				aim.states.inp.moveDirection = -transform.forward;
 			}
 			else
 			{
 				aim.states.inp.moveAmount = 0.2f;
-				aim.states.inp.moveDirection = base.transform.forward;
+				aim.states.inp.moveDirection = transform.forward;
 			}
 		}
 
