@@ -83,19 +83,19 @@ namespace MyTPS {
         public AudioClip[] deathAudio;//массив всех аудио для смерти
         public AudioClip[] flameAudio;//массив всех аудио для огня 
 
-        float rT;//Реальное время которые передается в проигрывание анимаций вместо delta
+        float interactionTime;//Сколько уже длится текущее взаимодействие
         [HideInInspector]
         public float timeInteraction;//Для других / дополнительных анимаций для перезаряд / удар / взаимодействие таймер
-        float a;//Для анимаций выстрела при ударе
-        float e;//Для анимаций перезарядки при пустом магазине
+        float punchTimer;//Для анимаций выстрела при ударе
+        float emptyClickTimer;//Для анимаций перезарядки при пустом магазине
 
         bool flame;//Горит или нет
-        int fl;//кол-во попаданий огнем
+        int flameHits;//кол-во попаданий огнем
         bool isFalling;
         float fallPos;
         float lastFoot;
         public void Init() {
-            fl = 0;
+            flameHits = 0;
             flame = false;
             states.isDead = false;
             states.isAiming = false;
@@ -333,13 +333,13 @@ namespace MyTPS {
                     }
                     //Взаимодействие с оружием
                     if (states.isInteracting) {
-                        // rT counts how long the current interaction has lasted. isInteracting
+                        // interactionTime counts how long the current interaction has lasted. isInteracting
                         // clears once it passes timeInteraction, for example 0.3 s after a weapon
                         // switch or 1.5 s after a reload.
-                        rT += delta;
-                        if (rT > timeInteraction) {//Если время взаимодействия закончилось, то выключить
+                        interactionTime += delta;
+                        if (interactionTime > timeInteraction) {//Если время взаимодействия закончилось, то выключить
                             states.isInteracting = false;
-                            rT = 0;
+                            interactionTime = 0;
                         }
                     }
                     break;
@@ -462,14 +462,14 @@ namespace MyTPS {
                 int random = Random.Range(0, 5);//кол-во анимаций для удара
                 anim.SetFloat(hashAnim.punchRandom, random);//Нужные id
                 anim.SetBool(hashAnim.punch, true);
-                a = 0;
+                punchTimer = 0;
             }
             else {//Если fireRate не прошло время c ToSec, 
-                  if (a > 0.1f) {//После 0.1 сек отключаем анимацию 
+                  if (punchTimer > 0.1f) {//После 0.1 сек отключаем анимацию 
                       anim.SetBool(hashAnim.punch, false);
                   }
                   else {//Таймер
-                       a += Time.deltaTime;
+                       punchTimer += Time.deltaTime;
                 }
             }
         }
@@ -574,11 +574,11 @@ namespace MyTPS {
                 else {//Если нет патронов и магазин пуст
                     // With no spare ammo, the empty click plays at most once per 0.8 s of
                     // accumulated delta while Reload keeps being called.
-                    e += delta;
+                    emptyClickTimer += delta;
                     //Раз в 0.8 сек воспроизводим аудио пустого магазина
-                    if (e > 0.8f) {
+                    if (emptyClickTimer > 0.8f) {
                         curWeapon.w_hook.PlayAudio(curWeapon.w_actual.audio.empty, 1f);
-                        e = 0;
+                        emptyClickTimer = 0;
                     }
                 }
             }
@@ -778,9 +778,9 @@ namespace MyTPS {
             if (godMod) {
                 return;
             }
-            // fl counts pending burn ticks. Hits during a burn add ticks to the running coroutine
+            // flameHits counts pending burn ticks. Hits during a burn add ticks to the running coroutine
             // instead of starting another.
-            fl++;//Всего попадали в огонь
+            flameHits++;//Всего попадали в огонь
             if (!flame) {//Если не горет - огонь
                 StartCoroutine(Flame());
                 PlayAudioShot(flameAudio);
@@ -792,7 +792,7 @@ namespace MyTPS {
             flameParticle.Play();//эффект огня
             // Each pending hit costs 8 health and 0.2 s of burning. For example, 3 hits burn for
             // about 0.6 s and deal 24 damage.
-            while (fl !=0) {//Пока есть необработанные попадания огнем
+            while (flameHits !=0) {//Пока есть необработанные попадания огнем
                 if (!states.isDead) {
                     curHealth -= 8;//вычитаем здоровье
                     CheckDeath(true, 2);
@@ -803,7 +803,7 @@ namespace MyTPS {
                 states.isInteracting = true;
                 timeInteraction = 0.2f;//Время огня
                 anim.SetBool(hashAnim.flame, true);//Воспроизведение анимации огня
-                fl--;
+                flameHits--;
 
                 yield return new WaitForSeconds(0.2f);
             }
@@ -962,17 +962,17 @@ namespace MyTPS {
         /// Воспроизведение аудио для шагов.
         /// </summary>
         void Footstep() {
-            var b = anim.GetCurrentAnimatorStateInfo(0);
+            var stateInfo = anim.GetCurrentAnimatorStateInfo(0);
             // Steps play at most twice per animation cycle: once as the normalised phase passes
             // 0.1 and once as it passes 0.6. lastFoot prevents repeats within each half.
-            var rn = Mathf.Repeat(b.normalizedTime, 1);
-            if (rn > 0.6f) {
+            var phase = Mathf.Repeat(stateInfo.normalizedTime, 1);
+            if (phase > 0.6f) {
                 if (lastFoot != 1) {
                     lastFoot = 1;
                     PlayAudioShot(footstepAudio);
                 }
             }
-            else  if (rn > 0.1f) {
+            else  if (phase > 0.1f) {
                 if (lastFoot != 0) {
                     lastFoot = 0;
                     PlayAudioShot(footstepAudio);
