@@ -96,15 +96,15 @@ namespace MyTPS
                         else
                         if (aim.policeAI)
                         {
-                            var vehid = aim.hashPolice;
+                            var policeKind = aim.hashPolice;
                             // hashPolice picks the pool: 1 for police, 2 for SWAT, 3 for soldiers.
                             // Any other value returns nothing to a pool, but curPolice is still
                             // decremented.
-                            if (vehid == 1)
+                            if (policeKind == 1)
                                 PoolerForAI.instance.ReturnInPool(PoolObjs.polices, myRoot);
-                            if (vehid == 2)
+                            if (policeKind == 2)
                                 PoolerForAI.instance.ReturnInPool(PoolObjs.swats, myRoot);
-                            if (vehid == 3)
+                            if (policeKind == 3)
                                 PoolerForAI.instance.ReturnInPool(PoolObjs.soldiers, myRoot);
 
                             // Each removal must lower exactly one live counter, either curPolice
@@ -139,24 +139,24 @@ namespace MyTPS
                         {
                             if (item.childCount != 0)
                             {
-                                var vehId = item.GetChild(0).GetComponent<AIManager>().hashPolice;
-                                if (vehId == 1)
+                                var policeKind = item.GetChild(0).GetComponent<AIManager>().hashPolice;
+                                if (policeKind == 1)
                                     PoolerForAI.instance.ReturnInPool(PoolObjs.polices, item.GetChild(0).gameObject);
-                                if (vehId == 2)
+                                if (policeKind == 2)
                                     PoolerForAI.instance.ReturnInPool(PoolObjs.swats, item.GetChild(0).gameObject);
-                                if (vehId == 3)
+                                if (policeKind == 3)
                                     PoolerForAI.instance.ReturnInPool(PoolObjs.soldiers, item.GetChild(0).gameObject);
 
                                 PoliceManager.inst.curPolice -= 1;
                             }
                         }
 
-                        var vehId2 = aiv.hashPolVehicle;
-                        if (vehId2 == 1)
+                        var vehicleKind = aiv.hashPolVehicle;
+                        if (vehicleKind == 1)
                             PoolerForAI.instance.ReturnInPool(PoolObjs.polVeh, myRoot);
-                        if (vehId2 == 2)
+                        if (vehicleKind == 2)
                             PoolerForAI.instance.ReturnInPool(PoolObjs.swatVeh, myRoot);
-                        if (vehId2 == 3)
+                        if (vehicleKind == 3)
                             PoolerForAI.instance.ReturnInPool(PoolObjs.soldVeh, myRoot);
                         // Cars flagged notPol go back to the pool but are not counted in
                         // curPoliceCars.
@@ -202,12 +202,12 @@ namespace MyTPS
                         }
                         else
                         {
-                            var vehId1 = aim.hashPolice;
-                            if (vehId1 == 1)
+                            var policeKind = aim.hashPolice;
+                            if (policeKind == 1)
                                 PoolerForAI.instance.ReturnInPool(PoolObjs.polices, myRoot);
-                            if (vehId1 == 2)
+                            if (policeKind == 2)
                                 PoolerForAI.instance.ReturnInPool(PoolObjs.swats, myRoot);
-                            if (vehId1 == 3)
+                            if (policeKind == 3)
                                 PoolerForAI.instance.ReturnInPool(PoolObjs.soldiers, myRoot);
 
                             PoliceManager.inst.curPolice--;
@@ -241,12 +241,12 @@ namespace MyTPS
                                     {
                                         if (aiv.policeAI)
                                         {
-                                            var vehId1 = item.GetChild(0).GetComponent<AIManager>().hashPolice;
-                                            if (vehId1 == 1)
+                                            var policeKind = item.GetChild(0).GetComponent<AIManager>().hashPolice;
+                                            if (policeKind == 1)
                                                 PoolerForAI.instance.ReturnInPool(PoolObjs.polices, item.GetChild(0).gameObject);
-                                            if (vehId1 == 2)
+                                            if (policeKind == 2)
                                                 PoolerForAI.instance.ReturnInPool(PoolObjs.swats, item.GetChild(0).gameObject);
-                                            if (vehId1 == 3)
+                                            if (policeKind == 3)
                                                 PoolerForAI.instance.ReturnInPool(PoolObjs.soldiers, item.GetChild(0).gameObject);
 
                                             PoliceManager.inst.curPolice -= 1;
@@ -271,12 +271,12 @@ namespace MyTPS
 
                             if (aiv.policeAI)
                             {
-                                var vehId2 = aiv.hashPolVehicle;
-                                if (vehId2 == 1)
+                                var vehicleKind = aiv.hashPolVehicle;
+                                if (vehicleKind == 1)
                                     PoolerForAI.instance.ReturnInPool(PoolObjs.polVeh, myRoot);
-                                if (vehId2 == 2)
+                                if (vehicleKind == 2)
                                     PoolerForAI.instance.ReturnInPool(PoolObjs.swatVeh, myRoot);
-                                if (vehId2 == 3)
+                                if (vehicleKind == 3)
                                     PoolerForAI.instance.ReturnInPool(PoolObjs.soldVeh, myRoot);
                                 if (!aiv.notPol)
                                 {
@@ -307,12 +307,12 @@ namespace MyTPS
                     else
                     if (aim.policeAI)
                     {
-                        var vehid = aim.hashPolice;
-                        if (vehid == 1)
+                        var policeKind = aim.hashPolice;
+                        if (policeKind == 1)
                             PoolerForAI.instance.ReturnInPool(PoolObjs.polices, myRoot);
-                        if (vehid == 2)
+                        if (policeKind == 2)
                             PoolerForAI.instance.ReturnInPool(PoolObjs.swats, myRoot);
-                        if (vehid == 3)
+                        if (policeKind == 3)
                             PoolerForAI.instance.ReturnInPool(PoolObjs.soldiers, myRoot);
 
                         PoliceManager.inst.curPolice -= 1;
@@ -336,24 +336,24 @@ namespace MyTPS
                     {
                         if (item.childCount != 0)
                         {
-                            var vehId = item.GetChild(0).GetComponent<AIManager>().hashPolice;
-                            if (vehId == 1)
+                            var policeKind = item.GetChild(0).GetComponent<AIManager>().hashPolice;
+                            if (policeKind == 1)
                                 PoolerForAI.instance.ReturnInPool(PoolObjs.polices, item.GetChild(0).gameObject);
-                            if (vehId == 2)
+                            if (policeKind == 2)
                                 PoolerForAI.instance.ReturnInPool(PoolObjs.swats, item.GetChild(0).gameObject);
-                            if (vehId == 3)
+                            if (policeKind == 3)
                                 PoolerForAI.instance.ReturnInPool(PoolObjs.soldiers, item.GetChild(0).gameObject);
 
                             PoliceManager.inst.curPolice -= 1;
                         }
                     }
 
-                    var vehId2 = aiv.hashPolVehicle;
-                    if (vehId2 == 1)
+                    var vehicleKind = aiv.hashPolVehicle;
+                    if (vehicleKind == 1)
                         PoolerForAI.instance.ReturnInPool(PoolObjs.polVeh, myRoot);
-                    if (vehId2 == 2)
+                    if (vehicleKind == 2)
                         PoolerForAI.instance.ReturnInPool(PoolObjs.swatVeh, myRoot);
-                    if (vehId2 == 3)
+                    if (vehicleKind == 3)
                         PoolerForAI.instance.ReturnInPool(PoolObjs.soldVeh, myRoot);
                     if (!aiv.notPol)
                         PoliceManager.inst.curPoliceCars -= 1;
@@ -379,12 +379,12 @@ namespace MyTPS
                 }
                 else
                 {
-                    var vehid = aim.hashPolice;
-                    if (vehid == 1)
+                    var policeKind = aim.hashPolice;
+                    if (policeKind == 1)
                         PoolerForAI.instance.ReturnInPool(PoolObjs.polices, myRoot);
-                    if (vehid == 2)
+                    if (policeKind == 2)
                         PoolerForAI.instance.ReturnInPool(PoolObjs.swats, myRoot);
-                    if (vehid == 3)
+                    if (policeKind == 3)
                         PoolerForAI.instance.ReturnInPool(PoolObjs.soldiers, myRoot);
 
                     PoliceManager.inst.curPolice -= 1;
@@ -405,12 +405,12 @@ namespace MyTPS
                             {
                                 if (aiv.policeAI)
                                 {
-                                    var vehId1 = item.GetChild(0).GetComponent<AIManager>().hashPolice;
-                                    if (vehId1 == 1)
+                                    var policeKind = item.GetChild(0).GetComponent<AIManager>().hashPolice;
+                                    if (policeKind == 1)
                                         PoolerForAI.instance.ReturnInPool(PoolObjs.polices, item.GetChild(0).gameObject);
-                                    if (vehId1 == 2)
+                                    if (policeKind == 2)
                                         PoolerForAI.instance.ReturnInPool(PoolObjs.swats, item.GetChild(0).gameObject);
-                                    if (vehId1 == 3)
+                                    if (policeKind == 3)
                                         PoolerForAI.instance.ReturnInPool(PoolObjs.soldiers, item.GetChild(0).gameObject);
 
                                     PoliceManager.inst.curPolice -= 1;
@@ -444,12 +444,12 @@ namespace MyTPS
 
                     if (aiv.policeAI)
                     {
-                        var vehId2 = aiv.hashPolVehicle;
-                        if (vehId2 == 1)
+                        var vehicleKind = aiv.hashPolVehicle;
+                        if (vehicleKind == 1)
                             PoolerForAI.instance.ReturnInPool(PoolObjs.polVeh, myRoot);
-                        if (vehId2 == 2)
+                        if (vehicleKind == 2)
                             PoolerForAI.instance.ReturnInPool(PoolObjs.swatVeh, myRoot);
-                        if (vehId2 == 3)
+                        if (vehicleKind == 3)
                             PoolerForAI.instance.ReturnInPool(PoolObjs.soldVeh, myRoot);
                         if (!aiv.notPol)
                             PoliceManager.inst.curPoliceCars -= 1;
