@@ -41,10 +41,10 @@ namespace MyTPS
         public Animator cinema;
         public AudioClip carClip;
 
-        private float alphazxc;
-        private float minAlphaZ = 0.1f;
-        private float maxAlphaZ = 1f;
-        private bool timertr = true;
+        private float blinkAlpha;
+        private float riseAlpha = 0.1f;
+        private float fallAlpha = 1f;
+        private bool blinkFalling = true;
         [HideInInspector]
         public int uiMoney;
         private bool cash, mes;
@@ -272,27 +272,27 @@ namespace MyTPS
             // to 0.9, each leg taking about 0.4 seconds.
             if (!sprintUI.canSp)
             {
-                if (!timertr)
+                if (!blinkFalling)
                 {
-                    minAlphaZ += Time.deltaTime * 2f;
-                    alphazxc = minAlphaZ;
-                    if (minAlphaZ >= 0.9f)
+                    riseAlpha += Time.deltaTime * 2f;
+                    blinkAlpha = riseAlpha;
+                    if (riseAlpha >= 0.9f)
                     {
-                        timertr = true;
-                        minAlphaZ = 0.1f;
+                        blinkFalling = true;
+                        riseAlpha = 0.1f;
                     }
                 }
-                if (timertr)
+                if (blinkFalling)
                 {
-                    maxAlphaZ -= Time.deltaTime * 2f;
-                    alphazxc = maxAlphaZ;
-                    if (maxAlphaZ <= 0.2f)
+                    fallAlpha -= Time.deltaTime * 2f;
+                    blinkAlpha = fallAlpha;
+                    if (fallAlpha <= 0.2f)
                     {
-                        timertr = false;
-                        maxAlphaZ = 1f;
+                        blinkFalling = false;
+                        fallAlpha = 1f;
                     }
                 }
-                sprintUI.canvasSp.alpha = alphazxc;
+                sprintUI.canvasSp.alpha = blinkAlpha;
             }
             else
             {
