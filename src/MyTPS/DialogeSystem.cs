@@ -142,7 +142,7 @@ namespace MyTPS
         IEnumerator EndDialoge()
         {
             yield return new WaitForSecondsRealtime(0.5f);
-            currentDialoge.endDial.Something();
+            currentDialoge.endDial.Execute();
             dialogeUI.gameObject.SetActive(false);
         }
     }

@@ -40,7 +40,7 @@ namespace MyTPS
             if (inHeli && other.transform.root.CompareTag("Vehicle")) // script and start dialoge for heli
             {
                 Time.timeScale = 0f;
-                endDial.Something();
+                endDial.Execute();
             }
             if (other.CompareTag("GG"))
             {
@@ -57,7 +57,7 @@ namespace MyTPS
                     // if script, else dialogue
                     if(dialoge)
                         DialogeSystem.inst.StartDialoge(dialoge);
-                    else endDial.Something();
+                    else endDial.Execute();
                     Time.timeScale = 0f;                 
                 }
                 else // if cant
@@ -90,7 +90,7 @@ namespace MyTPS
                             if (save) PlayerManager.inst.MissionSave();
                             if (dialoge)
                                 DialogeSystem.inst.StartDialoge(dialoge);
-                            else endDial.Something();
+                            else endDial.Execute();
                         }
                     }
                     else rb = other.transform.root.GetComponent<Rigidbody>();

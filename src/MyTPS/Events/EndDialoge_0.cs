@@ -10,7 +10,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/End_D_0")]
     public class EndDialoge_0 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             Time.timeScale = 1;
             CreateAI.inst.CreateObjects(true);

@@ -10,7 +10,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/End_D_1")]
     public class EndDialoge_1 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             GameObject m1 = GameObject.Find("Mission_0_End");
             Minimap.inst.RemoveObject(m1.transform);

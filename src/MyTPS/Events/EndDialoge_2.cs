@@ -12,7 +12,7 @@ namespace MyTPS.Events
     {
         public RepeatMissions mis;
 
-        public override void Something()
+        public override void Execute()
         {
             // Only the two car-checkpoint missions are forwarded, matching the only two cases
             // StartMission runs. Any other value does nothing.

@@ -8,7 +8,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/End_D_3")]
     public class EndDialoge_3 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             Time.timeScale = 1;
         }

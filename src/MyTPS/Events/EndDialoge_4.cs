@@ -10,7 +10,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/End_D_4")]
     public class EndDialoge_4 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             PlayerManager.inst.player.EquipRuntimeWeapon(0);
             FindObjectOfType<AnimationWeapon>().ReInit();

@@ -9,7 +9,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/End_D_5")]
     public class EndDialoge_5 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             PlayerManager.inst.Death();
         }

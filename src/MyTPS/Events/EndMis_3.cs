@@ -9,7 +9,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/EndMis_3")]
     public class EndMis_3 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             Progress.inst.missionStop = true;
             GameManager.instance.points[3].SetActive(false);

@@ -9,7 +9,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/EndMis_4")]
     public class EndMis_4 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             Progress.inst.missionStop = true;
             NavigationArrow.inst.RotateOnOff(null, false);

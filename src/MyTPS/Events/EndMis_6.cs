@@ -9,7 +9,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/EndMis_6")]
     public class EndMis_6 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             NavigationArrow.inst.RotateOnOff(null, false);
             Time.timeScale = 1;

@@ -9,7 +9,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/EndMis_7")]
     public class EndMis_7 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             NavigationArrow.inst.RotateOnOff(null, false);
             Time.timeScale = 1;

@@ -7,6 +7,6 @@ namespace MyTPS.Events
     /// </summary>
     public abstract class EventSystem : ScriptableObject
     {
-        public abstract void Something();
+        public abstract void Execute();
     }
 }

@@ -10,7 +10,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/Mis_2")]
     public class Mis_2 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             Progress.inst.pointMis2 = true;
             Minimap.inst.RemoveObject(GameManager.instance.points[1].transform);

@@ -9,7 +9,7 @@ namespace MyTPS.Events
     [CreateAssetMenu(menuName = "Mission/DialogeEvents/Mis_3")]
     public class Mis_3 : EventSystem
     {
-        public override void Something()
+        public override void Execute()
         {
             Time.timeScale = 1;
             Progress.inst.pointMis3 = true;

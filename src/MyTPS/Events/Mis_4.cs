@@ -13,7 +13,7 @@ namespace MyTPS.Events
     {
         public bool punch;
         //Диалог активации
-        public override void Something()
+        public override void Execute()
         {
             Time.timeScale = 1;
             // Starts from index 1, so element 0 is never switched. Every later element must carry

@@ -14,7 +14,7 @@ namespace MyTPS.Events
         public bool point_2;
         public bool point_3;
 
-        public override void Something()
+        public override void Execute()
         {
             Time.timeScale = 1;
 

@@ -10,7 +10,7 @@ namespace MyTPS.Events
     public class Mis_7 : EventSystem
     {
         //Диалог активации
-        public override void Something()
+        public override void Execute()
         {
             Progress.inst.mis_7_point = true;
         }
