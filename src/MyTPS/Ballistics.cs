@@ -5,14 +5,14 @@ namespace MyTPS
     public static class Ballistics
     {
         /// <summary>
-        /// s is only ever set to true, never reset, so the caller must clear it before the call.
+        /// didHit is only ever set to true, never reset, so the caller must clear it before the call.
         /// When nothing is hit, the returned hit is default.
         /// </summary>
-        public static RaycastHit RaycastShoot(Vector3 o, Vector3 d, float r, ref bool s, LayerMask lm)
+        public static RaycastHit RaycastShoot(Vector3 origin, Vector3 direction, float range, ref bool didHit, LayerMask layerMask)
         {
-            Debug.DrawRay(o, d, Color.red, r);
+            Debug.DrawRay(origin, direction, Color.red, range);
             RaycastHit hit;
-            if (Physics.Raycast(o, d, out hit, r, lm, QueryTriggerInteraction.Ignore)) s = true;
+            if (Physics.Raycast(origin, direction, out hit, range, layerMask, QueryTriggerInteraction.Ignore)) didHit = true;
             return hit;
         }
     }

@@ -149,7 +149,7 @@ namespace MyTPS
         public Text speedText;
         public Text gearText;
         AIVehicle AIVehicleComponent;
-        int gearst;
+        int gear;
         private float thisAngle = -150;
 
         // Altimeter
@@ -197,16 +197,16 @@ namespace MyTPS
         void TachometerTick()
         {
             // Needs TakeTargetVehicle to have run since Car_UI was turned on.
-            gearst = AIVehicleComponent.currentGear;
+            gear = AIVehicleComponent.currentGear;
             speedText.text = ((int)AIVehicleComponent.vehicleSpeed).ToString();
             if(AIVehicleComponent.automaticGear)
             {
                 // In automatic mode the gear is shown as N below a speed of 1. At gear 0 or below,
                 // moving faster shows R.
-                if (gearst > 0 && AIVehicleComponent.vehicleSpeed > 1)
+                if (gear > 0 && AIVehicleComponent.vehicleSpeed > 1)
                 {
                     gearText.color = Color.green;
-                    gearText.text = gearst.ToString();
+                    gearText.text = gear.ToString();
                 }
                 else if(AIVehicleComponent.vehicleSpeed > 1)
                 {
@@ -229,7 +229,7 @@ namespace MyTPS
                 else if(AIVehicleComponent.currentGear != 0)
                 {
                     gearText.color = Color.green;
-                    gearText.text = gearst.ToString();
+                    gearText.text = gear.ToString();
                 }
                 else
                 {

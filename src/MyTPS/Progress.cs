@@ -819,12 +819,12 @@ namespace MyTPS {
         IEnumerator Move () {
             // The player walks forward on their own for about 3 seconds at 0.2 move amount, with
             // player input blocked until the walk ends.
-            float ttt = 3;
+            float timeLeft = 3;
             FindObjectOfType<InputHandler> ().canInput = false;
-            while (ttt > 0) {
+            while (timeLeft > 0) {
                 PlayerManager.inst.player.GetComponent<StatesManager> ().inp.moveDirection = PlayerManager.inst.player.transform.forward;
                 PlayerManager.inst.player.GetComponent<StatesManager> ().inp.moveAmount = .2f;
-                ttt -= Time.deltaTime;
+                timeLeft -= Time.deltaTime;
                 yield return new WaitForSeconds (Time.deltaTime);
             }
             FindObjectOfType<InputHandler> ().canInput = true;
