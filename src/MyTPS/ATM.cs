@@ -45,12 +45,12 @@ namespace MyTPS
  
             // Ticks are 100 ns, so dividing by 10,000,000 gives seconds; for example, 120 s after
             // a withdrawal, 600 - 120 leaves 480.
-            secCash = waitCash - (ulong)(DateTime.Now.Ticks - (long)lastCashTime) / 10000000;
+            secCash = waitCash - (ulong)(DateTime.Now.Ticks - (long)lastCashTime) / TimeSpan.TicksPerSecond;
 
             if (secCash > 0)
                 cashes = true;
 
-            secDest = waitDest - (ulong)(DateTime.Now.Ticks - (long)destroyTime) / 10000000;
+            secDest = waitDest - (ulong)(DateTime.Now.Ticks - (long)destroyTime) / TimeSpan.TicksPerSecond;
             
             if (secDest > 0)
             {
@@ -91,7 +91,7 @@ namespace MyTPS
         {
             if (destroy)
             {
-                secDest = waitDest - (ulong)(DateTime.Now.Ticks - (long)destroyTime) / 10000000;
+                secDest = waitDest - (ulong)(DateTime.Now.Ticks - (long)destroyTime) / TimeSpan.TicksPerSecond;
                 // Once repaired, full HP is restored.
                 if (secDest < 0)
                 {
@@ -103,7 +103,7 @@ namespace MyTPS
             }
             else if (cashes)
             {
-                secCash = waitCash - (ulong)(DateTime.Now.Ticks - (long)lastCashTime) / 10000000;
+                secCash = waitCash - (ulong)(DateTime.Now.Ticks - (long)lastCashTime) / TimeSpan.TicksPerSecond;
                 if (secCash < 0)
                     cashes = false;
             }

@@ -50,7 +50,7 @@ namespace MyTPS
 
             // Characters and vehicles are gathered with a fixed layer mask; the physics push below
             // uses layer 10 only.
-            var hitColliders = Physics.OverlapSphere(transform.position, DamageRadius, 16896);
+            var hitColliders = Physics.OverlapSphere(transform.position, DamageRadius, 1 << 14 | 1 << 9);
             var hitVehicles = new List<VehicleHit>();
             foreach (var hitCollider in hitColliders)
             {
