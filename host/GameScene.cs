@@ -14,7 +14,7 @@ using static Host.Kit;
 namespace Host
 {
     /// <summary>
-    /// Scene 0, "Game": the city with every object a job needs, wired as the inspector would.
+    /// Scene 0, "Game": the city with every object the game needs, wired as the inspector would.
     /// Objects are made in the order their Awake and Start run: the player first, whose
     /// InputHandler.Start starts the game.
     /// </summary>
@@ -47,7 +47,7 @@ namespace Host
                 Go("Building_" + i, city.transform, new Vector3(-30 - 20 * i, 0, -30), typeof(MeshRenderer)).Box(new Vector3(10, 20, 10), Up * 10, true);
             }
             Go("TrashBag", Go("Trash", null, new Vector3(-25, 0, 5), typeof(MeshInTrash)).transform, default, typeof(MeshCollider));
-            player = Character("Player", new Vector3(3, 0, -3), true, playerRes, 0);
+            player = Character("Player", new Vector3(3, 0, -3), true, playerRes, fists.id);
             player.gameObject.Add<InputHandler>();
             player.gameObject.Add<DriveVehicle>();
             BloodScreen blood = player.gameObject.Add<BloodScreen>();
@@ -410,7 +410,7 @@ namespace Host
             rangeCar = Vehicle("RangeCar", default, false, false, typeof(Mis1DestrVeh));
             moneyDrop = Pickup("MoneyDrop", default, Items.money, 50);
             moneyDrop.GetComponent<Item>().destroy = true;
-            citizen = Npc("Citizen", 0, true);
+            citizen = Npc("Citizen", fists.id, true);
 
             EndDialoge_2 cp1 = Ev<EndDialoge_2>(), cp2 = Ev<EndDialoge_2>();
             cp1.mis = RepeatMissions.CarPoints_1;
@@ -465,22 +465,22 @@ namespace Host
             Targets(pr.snipTargets, 6, 2);
             Targets(pr.vulcanTargets, 8, 4);
             pr.targetVeh = rangeCar;
-            pr.pistUI = Button(1);
-            pr.akUI = Button(11);
-            pr.snipUI = Button(15);
-            pr.vulkUI = Button(20);
+            pr.pistUI = Button(pistol.id);
+            pr.akUI = Button(ak.id);
+            pr.snipUI = Button(sniper.id);
+            pr.vulkUI = Button(minigun.id);
             // Mission 2: kill the target.
             At("Resp_Tomas", -60, -40);
-            pr.targetKill = Npc("Mis2Target", 1, false, typeof(Mis2KillTar));
+            pr.targetKill = Npc("Mis2Target", pistol.id, false, typeof(Mis2KillTar));
             pr.propsMis2 = Props("Mis2Props");
             pr.targetPos = At("Mis2TargetPos", -60, 0);
             // Mission 3: the goods run and the ambush.
-            GameObject enemy3 = Npc("Mis3Enemy", 11, false, typeof(Mis3Trgts));
+            GameObject enemy3 = Npc("Mis3Enemy", ak.id, false, typeof(Mis3Trgts));
             pr.targetsMis3 = new[] { Vehicle("Mis3Car", default, false, false, typeof(Mis3Veh)), enemy3, enemy3, enemy3 };
             pr.propsMis3 = Props("Mis3Props");
             pr.targetsPosMis3 = Spots("Mis3Pos_", new Vector3(-80, 0, -40), 7);
             // Mission 4: the brawl or the shoot-out, and the car.
-            pr.targetsMis4 = new[] { Vehicle("Mis4Car", default, false, false, typeof(Mis4Veh)), Npc("Mis4Enemy", 1, false, typeof(Mis4Trgts)) };
+            pr.targetsMis4 = new[] { Vehicle("Mis4Car", default, false, false, typeof(Mis4Veh)), Npc("Mis4Enemy", pistol.id, false, typeof(Mis4Trgts)) };
             pr.targetsPosMis4 = Spots("Mis4Pos_", new Vector3(-40, 0, 60), 3);
             // Mission cars carry no clean-up script: a wreck is destroyed, which their scripts count
             // (the RPG step) or fail the mission on; a death's clean-up leaves them.
@@ -492,7 +492,7 @@ namespace Host
             GameObject props6 = Props("Mis6Props");
             Mis6Trig t6 = Go("Mis6Ambush", props6.transform, new Vector3(-120, 0, 0)).Add<Mis6Trig>();
             t6.gameObject.Box(new Vector3(10, 4, 10), Up * 2);
-            GameObject enemy6 = Npc("Mis6Enemy", 11, false);
+            GameObject enemy6 = Npc("Mis6Enemy", ak.id, false);
             enemy6.GetComponent<AIManager>().fear = true;
             t6.enemies.Add(new Mis6Trig.PointSettnigs { prefabTarg = enemy6, reactDistance = 30, idPoint = 0 });
             t6.enemies.Add(new Mis6Trig.PointSettnigs { prefabTarg = enemy6, reactDistance = 30, idPoint = 1 });
@@ -507,8 +507,8 @@ namespace Host
             pr.propsMis7 = Props("Mis7Props");
             Go("Mis7Escape", pr.propsMis7.transform, new Vector3(-34, 0, 118), typeof(Mis7Trig)).Box(new Vector3(4, 4, 4));
             pr.heliPref = Helicopter("Mis7Heli", default);
-            GameObject thug = Npc("Mis7Thug", 1, false);
-            pr.trgtPrefMis7 = new[] { thug, thug, Npc("Mis7Cop", 1, false, typeof(Mis7Trgt)), Npc("Mis7Guard", 11, false, typeof(Mis7Trgt)), Npc("Mis7Guard2", 11, false, typeof(Mis7Trgt)) };
+            GameObject thug = Npc("Mis7Thug", pistol.id, false);
+            pr.trgtPrefMis7 = new[] { thug, thug, Npc("Mis7Cop", pistol.id, false, typeof(Mis7Trgt)), Npc("Mis7Guard", ak.id, false, typeof(Mis7Trgt)), Npc("Mis7Guard2", ak.id, false, typeof(Mis7Trgt)) };
             pr.trgtPrefMis7[2].GetComponent<Mis7Trgt>().trgt = true;
             // Near the roof (point 11), so the cop is there when the helicopter lands.
             pr.spawnPointMis7 = Spots("Mis7Spawn_", new Vector3(-50, 0, 130), 7);
@@ -519,7 +519,7 @@ namespace Host
             Go("Andy", pr.propsMis8.transform, new Vector3(-202, 0, 0), typeof(Mis8Andy));
             Mis8Trig t8 = Go("Mis8Ambush", pr.propsMis8.transform, new Vector3(-150, 0, 0)).Add<Mis8Trig>();
             t8.gameObject.Box(new Vector3(10, 4, 10), Up * 2);
-            t8.prefabTarg = new[] { Npc("Mis8Enemy", 11, false) };
+            t8.prefabTarg = new[] { Npc("Mis8Enemy", ak.id, false) };
             t8.prefabTarg[0].GetComponent<AIManager>().fear = true;
             t8.enemies.Add(new Mis8Trig.PointSettnigs { reactDistance = 30, idPoint = 0 });
             t8.enemies.Add(new Mis8Trig.PointSettnigs { reactDistance = 30, idPoint = 1 });
@@ -679,7 +679,7 @@ namespace Host
 
             PoolerForAI ai = Go("PoolerForAI").Add<PoolerForAI>();
             GameObject traffic = Vehicle("TrafficCar", default, false, true), bike = Vehicle("TrafficBike", default, true, true);
-            GameObject cop = Npc("Police", 1, true), swat = Npc("Swat", 11, true), soldier = Npc("Soldier", 11, true);
+            GameObject cop = Npc("Police", pistol.id, true), swat = Npc("Swat", ak.id, true), soldier = Npc("Soldier", ak.id, true);
             GameObject copCar = Vehicle("PoliceCar", default, false, true);
             (PoolObjs kind, GameObject[] prefabs, int n)[] ais =
             {
@@ -821,7 +821,7 @@ namespace Host
             tt.canvas = Panel("TheftCanvas", canvas, false);
             tt.textTimer = Txt("TheftTimerText", tt.canvas.transform);
 
-            Go("NPC_Spawner", null, new Vector3(10, 0, 10)).Add<IKExample>().pref = Npc("Walker", 0, false);
+            Go("NPC_Spawner", null, new Vector3(10, 0, 10)).Add<IKExample>().pref = Npc("Walker", fists.id, false);
             ShitInAir sky = Go("Sky").Add<ShitInAir>();
             for (int i = 0; i < 6; i++)
             {
